@@ -1,0 +1,7 @@
+internal static class NAssemblyInfo
+{
+	public const string TitleBase = "Briradex Installer";
+	public const string Variant = null;
+	public const string VersionBuildRevision = "0.0";
+	public const string CopyrightYears = "2005-2012";
+}

@@ -1,0 +1,10 @@
+using System.Windows.Forms;
+
+namespace Neurotec.Samples
+{
+	public enum ServerType
+	{
+		NServer,
+		NClusterServer
+	}
+}

@@ -1,0 +1,9 @@
+namespace Neurotec.Samples
+{
+	public enum WizardScenario
+	{
+		Enroll,
+		Identify,
+		Verify
+	}
+}
