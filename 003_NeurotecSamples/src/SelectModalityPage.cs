@@ -443,7 +443,7 @@ namespace Neurotec.Samples
 			{
 				foreach (NFRecord record in template.Palms.Records)
 				{
-					WizardData.Palms.Add(new Neurotec.Samples.Palms.PalmRecord(record, null, null));
+					WizardData.NewPalms.Add(new Neurotec.Samples.Palms.PalmRecord(record, null, null));
 				}
 			}
 
@@ -465,7 +465,7 @@ namespace Neurotec.Samples
 
 			if (template.Faces != null)
 			{
-				WizardData.Faces.Add(new Neurotec.Samples.Faces.FaceRecord(template.Faces, null, null));
+				WizardData.NewFaces.Add(new Neurotec.Samples.Faces.FaceRecord(template.Faces, null, null));
 			}
 
 			return true;
@@ -487,7 +487,8 @@ namespace Neurotec.Samples
 			RadioButton radioButton = sender as RadioButton;
 			if (radioButton.Checked)
 			{
-				chbFaces.Enabled = chbFingerprints.Enabled = chbIrises.Enabled = chbPalms.Enabled = chbVoice.Enabled = rBtnEnrollNew.Checked;
+				foreach (CheckBox chb in new CheckBox[] { chbFaces, chbFingerprints, chbIrises, chbPalms, chbVoice })
+					chb.Enabled = rBtnEnrollNew.Checked && !chb.Text.EndsWith("(No license present)");
 				gbTemplateType.Enabled = rbStandards.Checked;
 			}
 		}

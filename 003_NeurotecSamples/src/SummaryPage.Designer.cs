@@ -49,7 +49,7 @@ namespace Neurotec.Samples
             // 
             // imageList
             // 
-            this.imageList.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imageList.ImageStream")));
+            this.imageList.Images.AddRange(new System.Drawing.Image[] { global::Neurotec.Samples.Properties.Resources.fingerprint, global::Neurotec.Samples.Properties.Resources.face, global::Neurotec.Samples.Properties.Resources.iris, global::Neurotec.Samples.Properties.Resources.voice });
             this.imageList.TransparentColor = System.Drawing.Color.Transparent;
             this.imageList.Images.SetKeyName(0, "fingerprint.png");
             this.imageList.Images.SetKeyName(1, "face.png");

@@ -233,7 +233,7 @@ namespace Neurotec.Samples
 				}
 			}
 
-			OnWizardAction(WizardAction.Cancel);
+			e.Cancel = !CancelPage();
 		}
 
 		private void pbLogo_DoubleClick(object sender, EventArgs e)

@@ -19,6 +19,7 @@ namespace Neurotec.Samples.Connection {
         {
 			  get
 			  {
+				  object loaded = base[propertyName]; // the base loads the values from the provider first
 				  if (SampleSettingsProvider.IsMonoRuntime)
 				  {
 					  var value = PropertyValues[propertyName];

@@ -253,7 +253,7 @@ namespace Neurotec.Samples.Fingers
             this.treeView = new TreeView();
             this.SuspendLayout();
             // imageList
-            this.imageList.ImageStream = (ImageListStreamer)resources.GetObject("imageList.ImageStream");
+            this.imageList.Images.Add(Resources.fingerprint);
             this.imageList.TransparentColor = Color.Transparent;
             this.imageList.Images.SetKeyName(0, "fingerprint.png");
             // btnRemove

@@ -25,6 +25,7 @@ namespace Neurotec.Samples.Fingers
 		{
 			get
 			{
+				object loaded = base[propertyName]; // the base loads the values from the provider first
 				if (SampleSettingsProvider.IsMonoRuntime)
 				{
 					SettingsPropertyValue propertyValue = PropertyValues[propertyName];

@@ -29,6 +29,7 @@ namespace Neurotec.Samples.Irises
 		{
 			get
 			{
+				object loaded = base[propertyName]; // the base loads the values from the provider first
 				if (SampleSettingsProvider.IsMonoRuntime)
 				{
 					SettingsPropertyValue spv = this.PropertyValues[propertyName];

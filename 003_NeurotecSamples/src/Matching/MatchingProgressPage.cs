@@ -145,6 +145,7 @@ namespace Neurotec.Samples.Matching
                     // event reported.
                     IdentificationProgressChanged(100, templatesFound);
                     WizardData.ClusterTask = task;
+                    WizardData.ErrorMessage = "";
                 }
                 catch (Exception ex)
                 {

@@ -20,6 +20,7 @@ namespace Neurotec.Samples.Matching {
         {
             get
             {
+                object loaded = base[propertyName]; // the base loads the values from the provider first
                 if (SampleSettingsProvider.IsMonoRuntime)
                 {
                     System.Configuration.SettingsPropertyValue value = this.PropertyValues[propertyName];

@@ -27,6 +27,7 @@ namespace Neurotec.Samples.Palms
         {
             get
             {
+                object loaded = base[propertyName]; // the base loads the values from the provider first
                 if (SampleSettingsProvider.IsMonoRuntime)
                 {
                     SettingsPropertyValue propertyValue = this.PropertyValues[propertyName];
