@@ -64,6 +64,7 @@ namespace Neurotec.Samples
 			AddRow("ID column", cbIdField);
 			AddRow("Template column", cbTemplateField);
 			AddRow("Hash column", cbHashField);
+			remotePanel.Controls.Add(new Label());
 			gbConnection.Controls.Add(remotePanel);
 			gbConnection.Controls.Add(choice);
 			Controls.Add(gbConnection);

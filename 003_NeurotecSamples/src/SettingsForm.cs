@@ -18,7 +18,7 @@ namespace Neurotec.Samples
 
 		private readonly TabControl tabControl = new TabControl();
 
-		private SettingsForm(SettingsGroup group)
+		internal SettingsForm(SettingsGroup group)
 		{
 			Text = group + " settings";
 			FormBorderStyle = FormBorderStyle.Sizable;
@@ -26,8 +26,8 @@ namespace Neurotec.Samples
 			StartPosition = FormStartPosition.CenterParent;
 			tabControl.Dock = DockStyle.Fill;
 			Panel buttons = new Panel { Dock = DockStyle.Bottom, Height = 35 };
-			Button btnDefaults = new Button { Text = "Defaults", Location = new Point(6, 6), Anchor = AnchorStyles.Left | AnchorStyles.Bottom };
-			Button btnOk = new Button { Text = "OK", Anchor = AnchorStyles.Right | AnchorStyles.Bottom };
+			Button btnDefaults = new Button { Name = "btnDefaults", Text = "Defaults", Location = new Point(6, 6), Anchor = AnchorStyles.Left | AnchorStyles.Bottom };
+			Button btnOk = new Button { Name = "btnOk", Text = "OK", Anchor = AnchorStyles.Right | AnchorStyles.Bottom };
 			Button btnCancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Anchor = AnchorStyles.Right | AnchorStyles.Bottom };
 			btnDefaults.Click += (sender, e) => ((SettingsPanelInterface)tabControl.SelectedTab.Controls[0]).LoadDefaultSettings();
 			btnOk.Click += btnOk_Click;
