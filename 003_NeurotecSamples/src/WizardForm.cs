@@ -44,6 +44,7 @@ namespace Neurotec.Samples
 			if (SampleSettingsProvider.IsMonoRuntime)
 			{
 				this.btnCancel.Click += this.btnCancel_Click;
+				this.btnCancel.DialogResult = DialogResult.None;
 			}
 
 			foreach (WizardPage page in pages)
