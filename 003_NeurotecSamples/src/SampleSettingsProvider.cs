@@ -85,7 +85,7 @@ namespace Neurotec.Samples
 			Dictionary<string, string> stored = Read(fileName);
 			foreach (SettingsPropertyValue value in collection)
 			{
-				if (value.PropertyValue != null)
+				if (value.IsDirty)
 				{
 					stored[value.Name] = Convert.ToString(value.SerializedValue);
 				}
