@@ -10,7 +10,7 @@ namespace Neurotec.Biometrics
 	{
 		private const int PositionTolerance = 6;
 		private const int DirectionTolerance = 30;
-		private const float ValueTolerance = 0.25f;
+		private const float ValueTolerance = 0.15f;
 
 		public NMatcher()
 		{
