@@ -49,7 +49,7 @@ namespace Neurotec.Biometrics
 		{
 		}
 
-		public NFRecord(byte[] data)
+		internal NFRecord(byte[] data)
 		{
 			BinaryReader r = Serial.Open(data, Tag);
 			Width = r.ReadInt32();
@@ -243,7 +243,6 @@ namespace Neurotec.Biometrics
 		public T this[int index]
 		{
 			get { return items[index]; }
-			set { items[index] = value; }
 		}
 
 		public void Add(T record)
@@ -258,21 +257,6 @@ namespace Neurotec.Biometrics
 			T copy = (T)record.Clone();
 			items.Add(copy);
 			return copy;
-		}
-
-		public void RemoveAt(int index)
-		{
-			items.RemoveAt(index);
-		}
-
-		public bool Remove(T record)
-		{
-			return items.Remove(record);
-		}
-
-		public void Clear()
-		{
-			items.Clear();
 		}
 
 		public IEnumerator<T> GetEnumerator()
@@ -290,13 +274,6 @@ namespace Neurotec.Biometrics
 	public sealed class NFTemplate : IDisposable
 	{
 		private readonly NRecordCollection<NFRecord> records = new NRecordCollection<NFRecord>();
-
-		public NFTemplate(bool isPalm)
-		{
-			IsPalm = isPalm;
-		}
-
-		public bool IsPalm { get; private set; }
 
 		public NRecordCollection<NFRecord> Records
 		{
@@ -361,11 +338,6 @@ namespace Neurotec.Biometrics
 		{
 		}
 
-		public NTemplate(NBuffer buffer)
-			: this(buffer.ToByteArray())
-		{
-		}
-
 		public NTemplate(byte[] data)
 		{
 			BinaryReader r = Serial.Open(data, Tag);
@@ -385,13 +357,13 @@ namespace Neurotec.Biometrics
 		public NFTemplate AddFingers()
 		{
 			if (Fingers != null) throw new InvalidOperationException("The template already holds fingers");
-			return Fingers = new NFTemplate(false);
+			return Fingers = new NFTemplate();
 		}
 
 		public NFTemplate AddPalms()
 		{
 			if (Palms != null) throw new InvalidOperationException("The template already holds palms");
-			return Palms = new NFTemplate(true);
+			return Palms = new NFTemplate();
 		}
 
 		public NETemplate AddIrises()

@@ -13,11 +13,6 @@ namespace Neurotec.IO
 			this.data = (byte[])data.Clone();
 		}
 
-		public int Size
-		{
-			get { return data.Length; }
-		}
-
 		public byte[] ToByteArray()
 		{
 			return (byte[])data.Clone();

@@ -169,10 +169,9 @@ namespace Neurotec.Images
 			get { return pixels; }
 		}
 
-		public byte this[int x, int y]
+		internal byte this[int x, int y]
 		{
 			get { return pixels[y * width + x]; }
-			set { pixels[y * width + x] = value; }
 		}
 
 		public override Bitmap ToBitmap()

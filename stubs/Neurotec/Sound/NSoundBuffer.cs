@@ -26,11 +26,6 @@ namespace Neurotec.Sound
 			get { return samples; }
 		}
 
-		public TimeSpan Duration
-		{
-			get { return TimeSpan.FromSeconds((double)samples.Length / Format.SampleRate); }
-		}
-
 		public static NSoundBuffer FromFile(string fileName)
 		{
 			using (BinaryReader r = new BinaryReader(File.OpenRead(fileName)))
