@@ -1,6 +1,7 @@
 // Example: prints every report of Neurotec.Diagnostics.DiagnosticsAPI for the product id and the
 // components folder given on the command line (no folder: the current directory).
 using System;
+using System.IO;
 using Neurotec.Diagnostics;
 
 class Program
@@ -13,7 +14,8 @@ class Program
 			return 2;
 		}
 		DiagnosticAPIProductId id = (DiagnosticAPIProductId)Enum.Parse(typeof(DiagnosticAPIProductId), args[0], true);
-		string folder = args.Length > 1 ? args[1] : null;
+		// A relative folder is made absolute: GetRegisteredComponents changes to that folder before each lookup.
+		string folder = args.Length > 1 && args[1] != "" ? Path.GetFullPath(args[1]) : (args.Length > 1 ? args[1] : null);
 		Console.WriteLine("== GetRegisteredComponents\n" + DiagnosticsAPI.GetRegisteredComponents(id, folder));
 		Console.WriteLine("== GetGeneralInfo\n" + DiagnosticsAPI.GetGeneralInfo());
 		Console.WriteLine("== GetRunningPgInfo\n" + DiagnosticsAPI.GetRunningPgInfo());
