@@ -1,0 +1,12 @@
+using System.Windows.Forms;
+
+namespace Neurotec.ExceptionHandling
+{
+	public partial class UnhandledExceptionForm : Form
+	{
+		public UnhandledExceptionForm()
+		{
+			InitializeComponent();
+		}
+	}
+}
