@@ -113,8 +113,8 @@ namespace Neurotec.SampleExplorer
 		}
 
 		/// <summary>
-		/// Deletes the registered pages and thumbnails, then the style sheet; call it only once no
-		/// more pages will be written, since every page links to that style sheet.
+		/// Deletes the registered pages and thumbnails, then the style sheet and the images; call it
+		/// only once no more pages will be written, since every page links to them.
 		/// </summary>
 		public void RemoveStaticFiles()
 		{
@@ -125,6 +125,12 @@ namespace Neurotec.SampleExplorer
 			_temporaryFiles.Clear();
 
 			SafeDelete(_cssFileName);
+			foreach (var file in _staticImageFiles)
+			{
+				// Also the empty file GetTempFileName made for the name without .gif.
+				SafeDelete(file);
+				SafeDelete(Path.ChangeExtension(file, null));
+			}
 		}
 
 		#region Nested type: FilterResult
@@ -205,7 +211,8 @@ namespace Neurotec.SampleExplorer
 				{
 					writer.WriteLine("<table width=\"97%\" border=\"0\" cellpadding=\"0\" cellspacing=\"0\"><tr>");
 					writer.WriteLine(
-						"<td rowspan=\"4\" valign=\"top\" align=\"center\" class=\"Screenshot\" style=\"background-image: url('file:///{1}'); background-repeat: no-repeat;\">");
+						"<td rowspan=\"4\" valign=\"top\" align=\"center\" class=\"Screenshot\" style=\"background-image: url('file:///{0}'); background-repeat: no-repeat;\">",
+						_staticImageFiles[(int) ImageResourceIndex.FrameImage].Replace('\\', '/'));
 					writer.WriteLine(
 						string.Format(
 							"<img hspace=\"10\" width=\"128\" height=\"12\" style=\"position: relative; top: -12px; left: -10px;\" src=\"{0}\" />",
