@@ -244,10 +244,30 @@ namespace Neurotec.Samples.Faces
 
 		private void nudMinIOD_Validating(object sender, CancelEventArgs e)
 		{
+			try
+			{
+				int minimalIOD = MinimalIOD;
+				errorProvider.SetError((Control)sender, "");
+			}
+			catch (Exception ex)
+			{
+				errorProvider.SetError((Control)sender, ex.Message);
+				e.Cancel = true;
+			}
 		}
 
 		private void nudMaxIOD_Validating(object sender, CancelEventArgs e)
 		{
+			try
+			{
+				int maximalIOD = MaximalIOD;
+				errorProvider.SetError((Control)sender, "");
+			}
+			catch (Exception ex)
+			{
+				errorProvider.SetError((Control)sender, ex.Message);
+				e.Cancel = true;
+			}
 		}
 
 		private void nudFaceQualityThreshold_Validating(object sender, CancelEventArgs e)
