@@ -27,6 +27,11 @@ namespace Neurotec.Devices
 
 		public NDeviceType DeviceType { get; private set; }
 
+		internal string Folder
+		{
+			get { return _folder; }
+		}
+
 		public string DisplayName
 		{
 			get { return string.Format("{0} ({1})", DeviceType, Path.GetFileName(_folder.TrimEnd(Path.DirectorySeparatorChar))); }

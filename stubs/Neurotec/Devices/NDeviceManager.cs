@@ -1,6 +1,7 @@
 // Stand-in for the SDK's device manager (see README, "Stand-ins"). Devices are not here: a manager of one kind lists
 // one stand-in device while the folder named by that kind's environment variable exists, and none otherwise. It looks
-// at the folder once a second and raises DeviceAdded or DeviceRemoved (on a timer thread) when it appears or goes.
+// at the variable and the folder once a second and raises DeviceAdded or DeviceRemoved (on a timer thread) when the
+// folder appears, goes or changes.
 using System;
 using System.IO;
 using System.Threading;
@@ -10,19 +11,14 @@ namespace Neurotec.Devices
 	public class NDeviceManager
 	{
 		private readonly NDeviceType _deviceType;
-		private readonly string _folder;
 		private readonly Timer _timer;
 		private NDevice _device;
 
 		public NDeviceManager(NDeviceType deviceType)
 		{
 			_deviceType = deviceType;
-			_folder = Environment.GetEnvironmentVariable(GetFolderVariable(deviceType));
-			if (!string.IsNullOrEmpty(_folder))
-			{
-				Update();
-				_timer = new Timer(delegate { Update(); }, null, 1000, 1000);
-			}
+			Update();
+			_timer = new Timer(delegate { Update(); }, null, 1000, 1000);
 		}
 
 		public event EventHandler<NDeviceManagerDeviceEventArgs> DeviceAdded;
@@ -53,35 +49,39 @@ namespace Neurotec.Devices
 			}
 		}
 
-		private NDevice CreateDevice()
+		private NDevice CreateDevice(string folder)
 		{
 			switch (_deviceType)
 			{
-				case NDeviceType.FingerScanner: return new NFScanner(_folder, false);
-				case NDeviceType.PalmScanner: return new NFScanner(_folder, true);
-				case NDeviceType.IrisScanner: return new NIrisScanner(_folder);
-				case NDeviceType.Camera: return new NCamera(_folder);
-				default: return new NMicrophone(_folder);
+				case NDeviceType.FingerScanner: return new NFScanner(folder, false);
+				case NDeviceType.PalmScanner: return new NFScanner(folder, true);
+				case NDeviceType.IrisScanner: return new NIrisScanner(folder);
+				case NDeviceType.Camera: return new NCamera(folder);
+				default: return new NMicrophone(folder);
 			}
 		}
 
 		private void Update()
 		{
-			bool present = Directory.Exists(_folder);
+			string folder = Environment.GetEnvironmentVariable(GetFolderVariable(_deviceType));
+			bool present = !string.IsNullOrEmpty(folder) && Directory.Exists(folder);
 			NDevice added = null, removed = null;
 			lock (this)
 			{
-				if (present && _device == null)
-					added = _device = CreateDevice();
-				else if (!present && _device != null)
+				if (_device != null && (!present || _device.Folder != folder))
 				{
 					removed = _device;
 					_device = null;
 				}
+				if (present && _device == null)
+					added = _device = CreateDevice(folder);
 			}
-			EventHandler<NDeviceManagerDeviceEventArgs> handler = added != null ? DeviceAdded : DeviceRemoved;
-			if ((added ?? removed) != null && handler != null)
-				handler(this, new NDeviceManagerDeviceEventArgs(added ?? removed));
+			EventHandler<NDeviceManagerDeviceEventArgs> handler = DeviceRemoved;
+			if (removed != null && handler != null)
+				handler(this, new NDeviceManagerDeviceEventArgs(removed));
+			handler = DeviceAdded;
+			if (added != null && handler != null)
+				handler(this, new NDeviceManagerDeviceEventArgs(added));
 		}
 	}
 }
