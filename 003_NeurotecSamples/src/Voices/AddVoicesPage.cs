@@ -46,9 +46,9 @@ namespace Neurotec.Samples.Voices
 
 		private void Extract(ExtractTaskContext ctx)
 		{
-			NsxExtractionStatus status;
+			NseExtractionStatus status;
 			ctx.Record = _extractor.Extract(ctx.Sound, out status);
-			if (status != NsxExtractionStatus.TemplateCreated)
+			if (status != NseExtractionStatus.TemplateCreated)
 				throw new SampleException(string.Format("Voice extraction failed: {0}", status));
 		}
 
