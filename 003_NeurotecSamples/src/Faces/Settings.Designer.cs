@@ -20,6 +20,7 @@ namespace Neurotec.Samples.Faces
 		{
 			get
 			{
+				object loaded = base[propertyName]; // the base loads the values from the provider first
 				if (SampleSettingsProvider.IsMonoRuntime)
 				{
 					SettingsPropertyValue spv = this.PropertyValues[propertyName];
