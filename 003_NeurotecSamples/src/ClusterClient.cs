@@ -694,7 +694,7 @@ namespace Neurotec.Samples
 									if (status != ClusterInsertDeleteStatus.Success)
 									{
 										string statusError;
-										statusCode = result.GetDeleteTaskError(i, out statusError);
+										statusCode = result2.GetDeleteTaskError(i, out statusError);
 										CheckClusterStatusCode(statusCode);
 										if (statusError == null || statusError.Length == 0)
 										{
