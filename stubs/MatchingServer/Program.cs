@@ -69,8 +69,9 @@ namespace MatchingServer
 						Wire.WriteFrame(stream, Answer(request, handler));
 					}
 				}
-				catch (IOException)
+				catch (Exception ex)
 				{
+					if (!(ex is IOException)) Console.WriteLine("Connection dropped: {0}", ex.Message);
 				}
 			}
 		}
