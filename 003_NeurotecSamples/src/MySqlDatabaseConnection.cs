@@ -135,7 +135,7 @@ namespace Neurotec.Samples
 				}
 				catch (Exception e)
 				{
-					throw new Exception(string.Format("Error while deleting from database", e));
+					throw new Exception("Error while deleting from database", e);
 				}
 			}
 			catch (Exception e)

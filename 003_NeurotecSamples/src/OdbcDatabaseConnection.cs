@@ -188,7 +188,7 @@ namespace Neurotec.Samples
 					List<string> columns = new List<string>();
 					foreach (DataRow row in schema.Rows)
 					{
-						if (row["TABLE_NAME"].ToString() == Table)
+						if (row["TABLE_NAME"].ToString() == table)
 						{
 							columns.Add(row["COLUMN_NAME"].ToString());
 						}

@@ -186,7 +186,7 @@ namespace Neurotec.Samples
             connection.Open();
             command = connection.CreateCommand();
             command.CommandText = "SELECT column_name FROM information_schema.columns WHERE table_name = :tableName";
-            command.Parameters.AddWithValue("tableName", Table);
+            command.Parameters.AddWithValue("tableName", table);
             reader = command.ExecuteReader();
             while (reader.Read())
             {
