@@ -60,7 +60,8 @@ namespace Neurotec.Biometrics.Standards
 
 		internal byte[] Bytes(long count)
 		{
-			if (count < 0 || Position + count > data.Length) throw Truncated(Position + count);
+			if (count < 0) throw new FormatException(string.Format("The {0} is damaged: a length at offset {1} is too small", what, Position));
+			if (Position + count > data.Length) throw Truncated(Position + count);
 			byte[] result = new byte[count];
 			Array.Copy(data, Position, result, 0, count);
 			Position += (int)count;
