@@ -318,7 +318,7 @@ namespace Neurotec.Samples
 			{
 				_selected = items[0];
 			    _selectedRecord = _selected.Tag as AbstractBiometricRecord;
-			    if (_selected.Group == _fingersGroup)
+			    if (_selected.Group == _fingersGroup || _selected.Group == _palmsGroup)
 				{
 					FingerRecord record = _selected.Tag as FingerRecord;
 					if (record.Image != null && record.Template != null)

@@ -396,7 +396,7 @@ namespace Neurotec.Samples.Fingers
             }
 
             this.labelFinger1.Text = this.labelFinger2.Text = this.labelFinger3.Text = this.labelFinger4.Text = this.labelStatus.Text = string.Empty;
-            this.rbTenPrint.Enabled = _isFingerSegmentationActivated;
+            this.rbTenPrint.Enabled = _isFingerSegmentationActivated && (Environment.OSVersion.Platform != PlatformID.Unix) && (Environment.OSVersion.Platform != PlatformID.MacOSX);
         }
 
         void AddFingerprintsPage_PageClosed(WizardPage page)
@@ -1419,7 +1419,8 @@ namespace Neurotec.Samples.Fingers
                 {
                     context.Position = finger.Position;
                     context.MissingPositions = finger.MissingPositions;
-                    LongTaskForm.RunLongTask("Extracting", ExtractDoWork, context);
+                    Exception taskError = LongTaskForm.RunLongTask("Extracting", ExtractDoWork, context).Error;
+                    if (taskError != null) throw taskError;
                     FingerRecord fr = SetRecordFromContext(context);
 
                     if (IsDuplicate(fr, this.enrolledFingers))
@@ -1434,7 +1435,8 @@ namespace Neurotec.Samples.Fingers
                 else
                 {
                     context.Position = NFPosition.Unknown;
-                    LongTaskForm.RunLongTask("Extracting", ExtractDoWork, context);
+                    Exception taskError = LongTaskForm.RunLongTask("Extracting", ExtractDoWork, context).Error;
+                    if (taskError != null) throw taskError;
                     FingerRecord fr = new FingerRecord(context.Records[0], image, context.Image);
 
                     if (IsDuplicate(fr, this.enrolledFingers))
@@ -1515,7 +1517,8 @@ namespace Neurotec.Samples.Fingers
                 // extract
                 try
                 {
-                    LongTaskForm.RunLongTask("Extracting", ExtractDoWork, context, this);
+                    Exception taskError = LongTaskForm.RunLongTask("Extracting", ExtractDoWork, context, this).Error;
+                    if (taskError != null) throw taskError;
                     FingerRecord record = new FingerRecord(context.Records[0], actImg, context.Image);
                     if (IsDuplicate(record, this.enrolledFingers))
                     {
@@ -1581,7 +1584,8 @@ namespace Neurotec.Samples.Fingers
                         context.Position = finger.Position;
                         context.MissingPositions = finger.MissingPositions;
 
-                        LongTaskForm.RunLongTask("Extracting", ExtractDoWork, context, this);
+                        Exception taskError = LongTaskForm.RunLongTask("Extracting", ExtractDoWork, context, this).Error;
+                        if (taskError != null) throw taskError;
 
                         finger.Record = this.SetRecordFromContext(context);
                         if (!this.ShowDuplicateWarnings(finger, context))

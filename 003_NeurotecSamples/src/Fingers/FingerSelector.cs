@@ -612,6 +612,7 @@ namespace Neurotec.Samples.Fingers
 
 				string posStr = position.ToString();
 				posStr = posStr.Replace("Ex", "");
+				if (posStr == "Index" || posStr == "Middle" || posStr == "Ring" || posStr == "Little") posStr += "Finger";
 				posStr = (isLeft ? "Left" : "Right") + posStr;
 				return (NFPosition)Enum.Parse(typeof(NFPosition), posStr);
 			}
@@ -2292,7 +2293,7 @@ namespace Neurotec.Samples.Fingers
                 {
                     if (fr != null)
                     {
-                        MouseEventArgs evdata = new MouseEventArgs(e.Button, e.Clicks, hc.Location.X + e.X, hc.Location.Y + e.Y, e.Delta);
+                        MouseEventArgs evdata = new MouseEventArgs(e.Button, e.Clicks, PointToClient(hc.PointToScreen(e.Location)).X, PointToClient(hc.PointToScreen(e.Location)).Y, e.Delta);
                         if (fr is MultiFinger)
                         {
                             NFPosition pos = NFPosition.Unknown;
@@ -2334,7 +2335,7 @@ namespace Neurotec.Samples.Fingers
                             _mouseLocation = new Point(-1, -1);
                             if (PositionMouseClick != null)
                             {
-                                MouseEventArgs evdata = new MouseEventArgs(e.Button, e.Clicks, hc.Location.X + e.X, hc.Location.Y + e.Y, e.Delta);
+                                MouseEventArgs evdata = new MouseEventArgs(e.Button, e.Clicks, PointToClient(hc.PointToScreen(e.Location)).X, PointToClient(hc.PointToScreen(e.Location)).Y, e.Delta);
                                 foreach (Palm f in _palms)
                                 {
                                     if (f.Selected)

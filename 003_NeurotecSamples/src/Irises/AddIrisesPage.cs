@@ -417,7 +417,8 @@ namespace Neurotec.Samples.Irises
 						NImage img = NImage.FromFile(openFileDialog.FileName);
 						ctx.Image = Utilities.ConvertImage(img);
 						ctx.Position = current.Position;
-						Extract(ctx);
+						Exception taskError = Extract(ctx).Error;
+						if (taskError != null) throw taskError;
 						current.Record = new IrisRecord(ctx.Record, ctx.SegmentationDetails, ctx.Image);
 						IrisView other = GetOther(current);
 						SetIrisAsActive(other);

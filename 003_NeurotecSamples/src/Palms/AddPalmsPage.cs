@@ -387,7 +387,8 @@ namespace Neurotec.Samples.Palms
 						taskCtx.Impression = _impression;
 
 
-						LongTaskForm.RunLongTask("Extracting", extractDoWork, taskCtx);
+						Exception taskError = LongTaskForm.RunLongTask("Extracting", extractDoWork, taskCtx).Error;
+						if (taskError != null) throw taskError;
 
 						palmList.AddFingerRecord(new PalmRecord(taskCtx.Record, taskCtx.OriginalImage, taskCtx.Image));
 						palmList.SelectedIndex = palmList.RecordCount - 1;
@@ -441,7 +442,8 @@ namespace Neurotec.Samples.Palms
 					taskCtx.Impression = impression;
 					taskCtx.Position = position;
 
-					LongTaskForm.RunLongTask("Extracting", extractDoWork, taskCtx, this);
+					Exception taskError = LongTaskForm.RunLongTask("Extracting", extractDoWork, taskCtx, this).Error;
+					if (taskError != null) throw taskError;
 
 					palmList.AddFingerRecord(new PalmRecord(taskCtx.Record, taskCtx.OriginalImage, taskCtx.Image));
 				}
