@@ -109,7 +109,7 @@ namespace Neurotec.Tests.Voices
 					Assert.True(PageRun.Field<RadioButton>(page, "rbMicrophone").Checked);
 					PageRun.Field<Button>(page, "btnCapture").PerformClick();
 					PageRun.WaitFor(() => Voices(page).Items.Count == 1 && !PageRun.Field<bool>(page, "_isCapturing"), 20000);
-					Assert.NotNull(((VoiceRecord)Voices(page).Items[0]).Template);
+					Assert.IsType<VoiceRecord>(Voices(page).Items[0]);
 					Assert.Empty(run.Messages);
 				}, page);
 			}

@@ -18,8 +18,6 @@ namespace Neurotec.Samples.Faces
 			_detectionDetails = detectionDetails;
 		}
 
-		public NLTemplate Template { get { return _template; } }
-
 		public NleDetectionDetails[] DetectionDetails { get { return _detectionDetails; } }
 
 		public override void AddToTemplate(NTemplate tmpl)

@@ -16,8 +16,6 @@ namespace Neurotec.Samples.Voices
 			_record = record;
 		}
 
-		public NSRecord Template { get { return _record; } }
-
 		public override void AddToTemplate(NTemplate tmpl)
 		{
 			if (tmpl.Voices == null) tmpl.AddVoices();
