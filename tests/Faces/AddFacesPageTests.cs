@@ -77,6 +77,11 @@ namespace Neurotec.Tests.Faces
 				Assert.True(record.DetectionDetails[0].FaceAvailable);
 				Assert.Same(record.DetectionDetails, PageRun.Field<NLView>(page, "nlView").DetectionDetails);
 
+				string settingsPanel = null;
+				run.OnDialog = form => { settingsPanel = ((SettingsForm)form).SelectedPanel; form.Close(); };
+				PageRun.Click(wizard, "btnSettings");
+				Assert.Equal("Faces", settingsPanel);
+
 				PageRun.Click(wizard, "btnNext");
 				Assert.Same(summary, wizard.GetCurrentPage());
 				Assert.Equal(new[] { record }, WizardData.Faces);
