@@ -7,6 +7,8 @@ using Xunit;
 
 namespace Neurotec.Tests.Faces
 {
+	using Database = Neurotec.Samples.Database;
+
 	public class FacesMatchingTests : IDisposable
 	{
 		private readonly string _folder = Path.Combine(Path.GetTempPath(), "facematch-" + Guid.NewGuid().ToString("N"));

@@ -8,6 +8,8 @@ using Xunit;
 
 namespace Neurotec.Tests.Faces
 {
+	using Database = Neurotec.Samples.Database;
+
 	// One scenario of the wizard on the local store, started with a capture page itself (the licence checks stay in
 	// force, so the modality page would not offer it).
 	internal static class LocalScenario

@@ -13,6 +13,8 @@ using SampleDevices = Neurotec.Samples.Devices;
 
 namespace Neurotec.Tests.Voices
 {
+	using Database = Neurotec.Samples.Database;
+
 	public class AddVoicesPageTests : IDisposable
 	{
 		private readonly string _folder = Path.Combine(Path.GetTempPath(), "voices-" + Guid.NewGuid().ToString("N"));
