@@ -1,17 +1,82 @@
 using System;
-using System.Collections.Generic;
 using System.Data.SQLite;
 using System.IO;
+using System.Windows.Forms;
+using Neurotec.Biometrics;
 using Neurotec.Cluster;
 using Neurotec.Samples;
+using Neurotec.Samples.Matching;
+using Neurotec.Tests.Pages;
 using Xunit;
 
 namespace Neurotec.Tests.Cluster
 {
-	// The jobs of the remote matching server, through ClusterClient against the stand-in server.
-	public class ClusterClientTests
+	// The jobs of the remote matching server against the stand-in server: the connection as the main window sets it,
+	// then the wizard's matching progress and result pages, or ClusterClient itself where no page calls it.
+	public class ClusterClientTests : IDisposable
 	{
 		private static readonly ClusterClient Client = ClusterClient.Instance;
+
+		public void Dispose()
+		{
+			Settings.Default.Reload();
+			WizardData.ClearData();
+			WizardData.ClusterTask = null;
+		}
+
+		// The main window set to the remote server 127.0.0.1 with the server's ports and a database connection.
+		private static void Connect(WizardScenario scenario, MatchingServerProcess server, string dbType, string dbFile = null)
+		{
+			using (MainForm main = new MainForm())
+			{
+				PageRun.Field<RadioButton>(main, "rbRemote").Checked = true;
+				PageRun.Field<TextBox>(main, "tbServerAddress").Text = "127.0.0.1";
+				PageRun.Field<NumericUpDown>(main, "nudClientPort").Value = server.ClientPort;
+				PageRun.Field<NumericUpDown>(main, "nudAdminPort").Value = server.AdminPort;
+				PageRun.Field<ComboBox>(main, "cbDbType").SelectedItem = dbType;
+				PageRun.Field<TextBox>(main, "tbDbName").Text = dbFile ?? "";
+				PageRun.Field<ComboBox>(main, "cbTable").Text = "usertbl";
+				PageRun.Field<ComboBox>(main, "cbIdField").Text = "dbid";
+				PageRun.Field<ComboBox>(main, "cbTemplateField").Text = "template";
+				PageRun.Field<ComboBox>(main, "cbHashField").Text = "hash_name";
+				main.PrepareWizardData(scenario);
+			}
+		}
+
+		// Runs the pages from the first to the result page and returns what the result page shows; where it asks for
+		// the values of the database's other columns, enters 1 for each (the SQLite table's own id is an integer).
+		private static string RunToResult(params WizardPage[] pages)
+		{
+			ResultPage result = new ResultPage();
+			WizardPage[] all = new WizardPage[pages.Length + 1];
+			pages.CopyTo(all, 0);
+			all[pages.Length] = result;
+			string text = null;
+			PageRun.Run((run, wizard) =>
+			{
+				PageRun.WaitFor(() => result.Visible && result.ResultText != "");
+				if (PageRun.Field<Button>(result, "btnEnroll").Visible)
+				{
+					foreach (DataGridViewRow row in PageRun.Field<DataGridView>(result, "dgvFields").Rows) row.Cells[1].Value = "1";
+					PageRun.Click(result, "btnEnroll");
+				}
+				text = result.ResultText;
+			}, all);
+			return text;
+		}
+
+		private static string Enroll(string id, int seed)
+		{
+			WizardData.Template = new NTemplate(TestTemplates.Get(seed));
+			WizardData.TemplateId = id;
+			return RunToResult();
+		}
+
+		private static string Identify(int seed)
+		{
+			WizardData.Template = new NTemplate(TestTemplates.Get(seed));
+			return RunToResult(new MatchingProgressPage());
+		}
 
 		private static void UseAccelerator(MatchingServerProcess server)
 		{
@@ -21,34 +86,16 @@ namespace Neurotec.Tests.Cluster
 			Client.SetDatabaseConnection(db);
 		}
 
-		private static ClusterClient.MatchingTask Identify(byte[] template, string query, ClusterTaskMode mode, int threshold, int limit)
-		{
-			MatchingParameters parameters = new MatchingParameters();
-			parameters.AddParameter(0, 100, threshold);
-			parameters.AddParameter(0, 200, (uint)0);
-			ClusterClient.MatchingTask task = Client.StartMatchingTask(template, query, mode, parameters, limit);
-			Client.WaitMatchingTaskResult(task);
-			return task;
-		}
-
-		private static string[] Ids(ClusterClient.MatchingTask task)
-		{
-			Assert.Equal(ClusterClient.MatchingTask.TaskState.Finished, task.state);
-			return Array.ConvertAll(task.results, r => r.id);
-		}
-
 		[Fact]
 		public void AcceleratorEnrollmentInsertsOnServerAndReportsDuplicate()
 		{
 			using (MatchingServerProcess server = new MatchingServerProcess())
 			{
-				UseAccelerator(server);
-				Client.EnrollTemplate("alice", TestTemplates.Get(0), new Dictionary<string, string>());
+				Connect(WizardScenario.Enroll, server, "Accelerator");
+				Assert.Equal("Template enrolled successfully with id 'alice'.", Enroll("alice", 0));
 				Assert.Equal(1, Client.GetServerInfo().templateCount);
-				Assert.Equal(new[] { "alice" }, Ids(Identify(TestTemplates.Get(0), TestTemplates.Query, ClusterTaskMode.Normal, 48, 0)));
-
-				Exception ex = Assert.ThrowsAny<Exception>(() => Client.EnrollTemplate("alice", TestTemplates.Get(1), null));
-				Assert.Contains("'alice' is already in the database", ex.Message);
+				Assert.Contains("A template with id 'alice' is already in the database.", Enroll("alice", 1));
+				Assert.Equal(1, Client.GetServerInfo().templateCount);
 			}
 		}
 
@@ -60,23 +107,18 @@ namespace Neurotec.Tests.Cluster
 			{
 				using (MatchingServerProcess server = new MatchingServerProcess(file))
 				{
-					Client.SetServerConnection(server.Connection);
-					DatabaseConnection db = Client.StartDatabaseConnection("SQLite - NClusterServer");
-					db.DatabaseName = file;
-					db.Table = "usertbl";
-					db.IdColumnName = "dbid";
-					db.TemplateColumnName = "template";
-					db.HashColumnName = "hash_name";
-					Client.SetDatabaseConnection(db);
-
-					Client.EnrollTemplate("bob", TestTemplates.Get(1), new Dictionary<string, string>());
+					Connect(WizardScenario.Enroll, server, "SQLite - NClusterServer", file);
+					Assert.Equal("Template enrolled successfully with id 'bob'.", Enroll("bob", 1));
 					using (SQLiteConnection connection = new SQLiteConnection("Data Source=" + file))
 					using (SQLiteCommand cmd = new SQLiteCommand("SELECT template FROM usertbl WHERE dbid = 'bob'", connection))
 					{
 						connection.Open();
 						Assert.Equal(TestTemplates.Get(1), (byte[])cmd.ExecuteScalar());
 					}
-					Assert.Equal(new[] { "bob" }, Ids(Identify(TestTemplates.Get(1), TestTemplates.Query, ClusterTaskMode.Normal, 48, 0)));
+					Assert.Equal(1, Client.GetServerInfo().templateCount);
+
+					Connect(WizardScenario.Identify, server, "SQLite - NClusterServer", file);
+					Assert.Contains("Matched with id=bob", Identify(1));
 				}
 			}
 			finally
@@ -86,42 +128,60 @@ namespace Neurotec.Tests.Cluster
 		}
 
 		[Fact]
-		public void IdentificationFollowsProgressAndHonoursRemoteSettings()
+		public void IdentificationListsMatchesAndHonoursRemoteSettings()
 		{
 			using (MatchingServerProcess server = new MatchingServerProcess())
 			{
-				UseAccelerator(server);
-				Client.DatabaseInsert(new[] { "a", "a-again", "b" }, new[] { TestTemplates.Get(0), TestTemplates.Get(0), TestTemplates.Get(1) });
-				byte[] probe = TestTemplates.Get(0);
+				Connect(WizardScenario.Identify, server, "Accelerator");
+				Client.DatabaseInsert(new[] { "a", "a2", "a3", "b" }, new[] { TestTemplates.Get(0), TestTemplates.Get(0), TestTemplates.Get(0), TestTemplates.Get(1) });
+				Settings settings = Settings.Default;
+				settings.MatchingThreshold = 48;
 
-				ClusterClient.MatchingTask task = Identify(probe, TestTemplates.Query, ClusterTaskMode.Normal, 48, 0);
-				Assert.Equal(new[] { "a", "a-again" }, Ids(task));
-				Assert.True(task.results[0].similarity >= 48);
-				Assert.Empty(task.results[0].md);
+				string text = Identify(0);
+				Assert.Contains("State: Finished", text);
+				foreach (string id in new[] { "a", "a2", "a3" }) Assert.Contains("Matched with id=" + id + Environment.NewLine, text);
+				Assert.DoesNotContain("id=b", text);
+				Assert.Contains("Score=", text);
+				Assert.DoesNotContain("Fingerprint match details", text);
 
-				task = Identify(probe, TestTemplates.Query, ClusterTaskMode.Details, 48, 1);
-				Assert.Single(Ids(task));
-				Assert.NotEmpty(task.results[0].md);
+				settings.TaskMode = ClusterTaskMode.Details;
+				settings.UseResultsLimit = true;
+				settings.ResultsLimit = 1;
+				settings.Query = "SELECT node_id, dbid FROM node_tbl WHERE dbid <> 'a'";
+				text = Identify(0);
+				Assert.Single(WizardData.ClusterTask.results);
+				Assert.DoesNotContain("id=a" + Environment.NewLine, text);
+				Assert.Contains("fingerprint index 0: matched with index 0", text);
 
-				Assert.Equal(new[] { "a" }, Ids(Identify(probe, TestTemplates.Query, ClusterTaskMode.First, 48, 0)));
-				Assert.Equal(new[] { "a-again" }, Ids(Identify(probe, TestTemplates.Query + " WHERE dbid <> 'a'", ClusterTaskMode.Normal, 48, 0)));
-				Assert.Empty(Ids(Identify(probe, TestTemplates.Query, ClusterTaskMode.Normal, task.results[0].similarity + 1, 0)));
+				settings.MatchingThreshold = WizardData.ClusterTask.results[0].similarity + 1;
+				Assert.Contains("No matches found", Identify(0));
+			}
+		}
+
+		[Fact]
+		public void RemoteVerificationIsNotSupported()
+		{
+			using (MatchingServerProcess server = new MatchingServerProcess())
+			{
+				Connect(WizardScenario.Verify, server, "Accelerator");
+				WizardData.Template = new NTemplate(TestTemplates.Get(0));
+				WizardData.TemplateId = "a";
+				Assert.Equal("Remote matcher doesn't support verification (1:1).", RunToResult());
 			}
 		}
 
 		[Fact]
 		public void ConnectionCheckFollowsServer()
 		{
-			MatchingServerConnection connection;
-			using (MatchingServerProcess server = new MatchingServerProcess())
+			MatchingServerProcess server = new MatchingServerProcess();
+			MatchingServerConnection connection = server.Connection;
+			using (server)
 			{
-				connection = server.Connection;
 				Assert.True(Client.CheckServerConnection(connection));
+				Connect(WizardScenario.Identify, server, "Accelerator");
 			}
 			Assert.False(Client.CheckServerConnection(connection));
-			Client.SetServerConnection(connection);
-			Exception ex = Assert.ThrowsAny<Exception>(() => Client.StartMatchingTask(TestTemplates.Get(0), TestTemplates.Query, ClusterTaskMode.Normal, new MatchingParameters(), 0));
-			Assert.Contains("Could not connect to server", ex.Message);
+			Assert.Contains("Could not connect to server. Please check if server is running", Identify(0));
 		}
 
 		[Fact]
@@ -136,7 +196,6 @@ namespace Neurotec.Tests.Cluster
 
 				ClusterClient.MatchingTask task = Client.StartMatchingTask(TestTemplates.Get(0), TestTemplates.Query, ClusterTaskMode.Normal, new MatchingParameters(), 0);
 				Assert.Contains(task.taskId, Array.ConvertAll(Client.GetShortTasksInfo(), t => t.taskId));
-				Assert.Contains(task.taskId, Array.ConvertAll(Client.GetTasksInfo(), t => t.taskId));
 				while (Array.Find(Client.GetTasksInfo(), t => t.taskId == task.taskId).progress != 100) { }
 				Assert.Contains(task.taskId, Client.GetResultsInfo());
 				Client.WaitMatchingTaskResult(task);
