@@ -196,7 +196,7 @@ namespace Neurotec.Tests.Cluster
 
 				ClusterClient.MatchingTask task = Client.StartMatchingTask(TestTemplates.Get(0), TestTemplates.Query, ClusterTaskMode.Normal, new MatchingParameters(), 0);
 				Assert.Contains(task.taskId, Array.ConvertAll(Client.GetShortTasksInfo(), t => t.taskId));
-				while (Array.Find(Client.GetTasksInfo(), t => t.taskId == task.taskId).progress != 100) { }
+				PageRun.WaitFor(() => Array.Find(Client.GetTasksInfo(), t => t.taskId == task.taskId).progress == 100);
 				Assert.Contains(task.taskId, Client.GetResultsInfo());
 				Client.WaitMatchingTaskResult(task);
 				Assert.DoesNotContain(task.taskId, Client.GetResultsInfo());
