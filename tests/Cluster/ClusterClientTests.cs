@@ -22,6 +22,8 @@ namespace Neurotec.Tests.Cluster
 			Settings.Default.Reload();
 			WizardData.ClearData();
 			WizardData.ClusterTask = null;
+			Client.SetServerConnection(null);
+			Client.SetDatabaseConnection(null);
 		}
 
 		// The main window set to the remote server 127.0.0.1 with the server's ports and a database connection.
