@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Threading;
@@ -27,6 +28,9 @@ namespace Neurotec.Tests.Pages
 
 		public static PageRun Run(Action<PageRun, WizardForm> steps, params WizardPage[] pages)
 		{
+			// Mono's file dialog opens in the last folder it used, or in the desktop folder when that one is gone (an
+			// earlier test's), and stops with a message box when neither exists.
+			Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory, Environment.SpecialFolderOption.DoNotVerify));
 			PageRun run = new PageRun();
 			Exception error = null;
 			using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer())
@@ -78,8 +82,9 @@ namespace Neurotec.Tests.Pages
 					foreach (Control c in form.Controls)
 					{
 						Button button = c as Button;
+						// Clicked after this tick, so that a message box the dialog shows is answered by the next one.
 						if (button != null && (button.Text == "Open" || button.Text == "Save"))
-							button.PerformClick();
+							form.BeginInvoke((MethodInvoker)button.PerformClick);
 					}
 					return;
 				}
