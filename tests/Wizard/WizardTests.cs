@@ -13,6 +13,7 @@ using Neurotec.Samples.Matching;
 using Xunit;
 using ConnectionSettings = Neurotec.Samples.Connection.Settings;
 using MatchingSettings = Neurotec.Samples.Matching.Settings;
+using LocalStore = Neurotec.Samples.Database;
 
 namespace Neurotec.Tests.Wizard
 {
@@ -186,9 +187,9 @@ namespace Neurotec.Tests.Wizard
 			return ((ResultPage)_wizard.GetCurrentPage()).ResultText;
 		}
 
-		private static Database Store()
+		private static LocalStore Store()
 		{
-			return new Database(Database.DefaultFileName);
+			return new LocalStore(LocalStore.DefaultFileName);
 		}
 
 		private void Enroll(string id, int seed)
@@ -426,7 +427,7 @@ namespace Neurotec.Tests.Wizard
 		[Fact]
 		public void LocalStoreRefusesAnIdTwiceAndAnswersNullForUnknownIds()
 		{
-			Database store = Store();
+			LocalStore store = Store();
 			store.Add("alice", Template(1));
 			Assert.Throws<SampleException>(() => store.Add("alice", Template(2)));
 			Assert.Null(store.Records["nobody"]);
