@@ -1,5 +1,4 @@
 using System.Drawing;
-using System.Reflection;
 using System.Windows.Forms;
 
 namespace Neurotec.Samples
@@ -12,10 +11,10 @@ namespace Neurotec.Samples
 			FormBorderStyle = FormBorderStyle.FixedDialog;
 			MaximizeBox = MinimizeBox = ShowInTaskbar = false;
 			StartPosition = FormStartPosition.CenterParent;
-			ClientSize = new Size(300, 130);
+			ClientSize = new Size(360, 130);
 			PictureBox logo = new PictureBox { Image = Properties.Resources.logo, SizeMode = PictureBoxSizeMode.Zoom, Location = new Point(12, 12), Size = new Size(128, 48) };
-			Label label = new Label { AutoSize = true, Location = new Point(12, 70), Text = string.Format("Biometric enrollment and matching wizard\r\nVersion {0}", Assembly.GetExecutingAssembly().GetName().Version) };
-			Button btnOk = new Button { Text = "OK", DialogResult = DialogResult.OK, Location = new Point(213, 95) };
+			Label label = new Label { AutoSize = true, Location = new Point(12, 70), Text = "Biometric enrollment, identification and verification wizard" };
+			Button btnOk = new Button { Text = "OK", DialogResult = DialogResult.OK, Location = new Point(273, 95) };
 			Controls.AddRange(new Control[] { logo, label, btnOk });
 			AcceptButton = CancelButton = btnOk;
 		}
