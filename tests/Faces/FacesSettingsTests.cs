@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using Neurotec.Biometrics;
+using Neurotec.Samples;
 using Neurotec.Samples.Faces;
 using Neurotec.Tests.Pages;
 using Xunit;
@@ -26,6 +27,8 @@ namespace Neurotec.Tests.Faces
 		[Fact]
 		public void ExtractionSettingsSaveLoadAndRestoreDefaults()
 		{
+			// The defaults checked below are those of the local store (an earlier test may have left accelerator mode on).
+			WizardData.AcceleratorMode = false;
 			try
 			{
 				using (ExtractorParametersPanel panel = new ExtractorParametersPanel())
