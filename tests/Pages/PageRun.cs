@@ -24,6 +24,8 @@ namespace Neurotec.Tests.Pages
 		public Action<Form> OnDialog;
 		private readonly List<Form> _dialogs = new List<Form>();
 		private Exception _dialogError;
+		private Form _dialogShown;
+		private DateTime _dialogSeen;
 
 		public static PageRun Run(Action<PageRun, WizardForm> steps, params WizardPage[] pages)
 		{
@@ -68,6 +70,16 @@ namespace Neurotec.Tests.Pages
 				}
 				if (form.GetType().FullName.Contains("CommonDialog") && NextFile != null)
 				{
+					// Mono's file dialog makes thumbnails of the folder's images on a thread and deadlocks when it
+					// is closed before they are done: give it time, as a user would.
+					if (_dialogShown != form)
+					{
+						_dialogShown = form;
+						_dialogSeen = DateTime.Now;
+					}
+					if (DateTime.Now - _dialogSeen < TimeSpan.FromMilliseconds(1500))
+						return;
+					_dialogShown = null;
 					foreach (Control c in form.Controls)
 					{
 						ComboBox combo = c as ComboBox;
@@ -79,7 +91,7 @@ namespace Neurotec.Tests.Pages
 					{
 						Button button = c as Button;
 						if (button != null && (button.Text == "Open" || button.Text == "Save"))
-							button.PerformClick();
+							form.BeginInvoke(new MethodInvoker(button.PerformClick));
 					}
 					return;
 				}
