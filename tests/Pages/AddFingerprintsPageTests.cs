@@ -11,6 +11,7 @@ using Neurotec.Samples;
 using Neurotec.Samples.Common;
 using Neurotec.Samples.Fingers;
 using Xunit;
+using SampleDevices = Neurotec.Samples.Devices;
 
 namespace Neurotec.Tests.Pages
 {
@@ -75,28 +76,29 @@ namespace Neurotec.Tests.Pages
 			{
 				PageRun.Field<RadioButton>(page, "rbFiles").Checked = true;
 				Button open = PageRun.Field<Button>(page, "btnLoadImage");
+				FileDialog openDialog = PageRun.Field<FileDialog>(page, "openFileDialog");
 				NFPosition first = Current(page).Position;
-				r.ClickWithFile(open, finger1);
+				r.ClickWithFile(open, openDialog, finger1);
 				Assert.Equal(1, List(page).RecordCount);
 				Assert.Equal(first, List(page).Records[0].Template.Position);
 
 				r.Answer = DialogResult.No;
-				r.ClickWithFile(open, finger1);
+				r.ClickWithFile(open, openDialog, finger1);
 				Assert.Contains("Template already contains this finger, use it anyway?", r.Messages);
 				Assert.Equal(1, List(page).RecordCount);
 
-				r.ClickWithFile(open, blank);
+				r.ClickWithFile(open, openDialog, blank);
 				Assert.Contains("too few minutiae", r.Messages[r.Messages.Count - 1]);
 				Assert.Equal(1, List(page).RecordCount);
 
 				PageRun.Click(page, "btnNext");
 				NFPosition second = Current(page).Position;
 				Assert.NotEqual(first, second);
-				r.ClickWithFile(open, finger2);
+				r.ClickWithFile(open, openDialog, finger2);
 				Assert.Equal(second, List(page).Records[1].Template.Position);
 
 				SelectScenario(page, "PlainFinger");
-				r.ClickWithFile(open, finger3);
+				r.ClickWithFile(open, openDialog, finger3);
 				Assert.Equal(NFPosition.Unknown, List(page).Records[2].Template.Position);
 
 				List(page).SelectedIndex = 0;
@@ -106,7 +108,7 @@ namespace Neurotec.Tests.Pages
 				Assert.Equal(2f, view.Zoom);
 				PageRun.Field<CheckBox>(page, "cbOriginal").Checked = false;
 				Assert.Equal(ShownImage.Result, view.ShownImage);
-				r.ClickWithFile(PageRun.Field<Button>(page, "btnSaveImage"), saved);
+				r.ClickWithFile(PageRun.Field<Button>(page, "btnSaveImage"), PageRun.Field<FileDialog>(page, "saveFileDialog"), saved);
 				using (Bitmap image = new Bitmap(saved))
 					Assert.Equal(300, image.Height);
 
@@ -116,6 +118,89 @@ namespace Neurotec.Tests.Pages
 				Assert.Same(summary, wizard.GetCurrentPage());
 				Assert.Equal(new[] { second, NFPosition.Unknown }, WizardData.Fingers.ConvertAll(f => f.Template.Position).ToArray());
 			}, page, summary);
+		}
+
+		private void UseScanner(string folder)
+		{
+			Environment.SetEnvironmentVariable("FINGER_SCANNER_DIR", folder);
+			PageRun.WaitFor(() => SampleDevices.Instance.FingerScanners.Devices.Length == 1
+				&& SampleDevices.Instance.FingerScanners.Devices[0].ToString().EndsWith("(" + Path.GetFileName(folder) + ")"));
+		}
+
+		[Fact]
+		public void CapturedFingersWithPreviewSkipTheAmputatedAndReportDuplicates()
+		{
+			string scans = Path.Combine(_folder, "scanner");
+			TestImages.Save(TestImages.Fingerprint(1), scans, "1.png");
+			TestImages.Save(TestImages.Fingerprint(2), scans, "2.png");
+			UseScanner(scans);
+			AddFingerprintsPage page = new AddFingerprintsPage();
+			List<string> previews = new List<string>();
+			PageRun.Run((r, wizard) =>
+			{
+				Assert.True(PageRun.Field<RadioButton>(page, "rbScanner").Checked);
+				SelectScenario(page, "AllRolledFingers");
+				FingerSelector selector = PageRun.Field<FingerSelector>(page, "fSelector");
+				List<Finger> fingers = new List<Finger>();
+				foreach (Finger finger in selector.Fingers)
+					fingers.Add(finger);
+				PageRun.Call(page, "ShowContextMenu", fingers[1], new FingerEvent(fingers[1], new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0)));
+				PageRun.Field<ToolStripMenuItem>(page, "amputatedToolStripMenuItem").PerformClick();
+				PageRun.Field<ContextMenuStrip>(page, "myContextMenuStrip").Close();
+				Assert.True(fingers[1].Amputated);
+
+				r.Answer = DialogResult.No;
+				r.OnMessage = message =>
+				{
+					previews.Add(PageRun.Field<PictureBox>(page, "pbImage").Image == null ? "no image" : PageRun.Field<Label>(page, "labelStatus").Text);
+					previews.Add(PageRun.Field<Label>(page, "labelFinger1").Text);
+					r.OnMessage = null;
+					foreach (string file in Directory.GetFiles(scans))
+						File.Delete(file);
+				};
+				Button capture = PageRun.Field<Button>(page, "btnCapture");
+				capture.PerformClick();
+				PageRun.WaitFor(() => r.OnMessage == null);
+				PageRun.Pump(500);
+				capture.PerformClick();
+				Assert.Equal("Start capturing", capture.Text);
+				Assert.Contains("Template already contains this finger, use it anyway?", r.Messages);
+				Assert.Equal("Status: Ok", previews[0]);
+				Assert.Equal(fingers[3].Position + ": Ok", previews[1]);
+				FingerRecord[] records = List(page).Records;
+				Assert.Equal(new[] { fingers[0].Position, fingers[2].Position }, Array.ConvertAll(records, f => f.Template.Position));
+				Assert.Equal(NFImpressionType.LiveScanRolled, records[0].Template.ImpressionType);
+			}, page);
+		}
+
+		[Fact]
+		public void WaitingCaptureMovesFingerToFingerAndStopsThenAnUnknownFingerIsCaptured()
+		{
+			string scans = Path.Combine(_folder, "empty");
+			Directory.CreateDirectory(scans);
+			UseScanner(scans);
+			AddFingerprintsPage page = new AddFingerprintsPage();
+			PageRun.Run((r, wizard) =>
+			{
+				Button capture = PageRun.Field<Button>(page, "btnCapture");
+				capture.PerformClick();
+				Finger first = Current(page);
+				PageRun.Click(page, "btnNext");
+				Assert.NotSame(first, Current(page));
+				PageRun.WaitFor(() => Current(page).Highlight);
+				PageRun.Click(page, "btnBack");
+				Assert.Same(first, Current(page));
+				PageRun.Pump(300);
+				capture.PerformClick();
+				Assert.Equal("Start capturing", capture.Text);
+				Assert.Equal(0, List(page).RecordCount);
+
+				SelectScenario(page, "PlainFinger");
+				capture.PerformClick();
+				File.Move(Image(TestImages.Fingerprint(4), "4.png"), Path.Combine(scans, "4.png"));
+				PageRun.WaitFor(() => capture.Text == "Start capturing");
+				Assert.Equal(NFPosition.Unknown, List(page).Records[0].Template.Position);
+			}, page);
 		}
 	}
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Threading;
@@ -42,6 +43,8 @@ namespace Neurotec.Tests.Pages
 					try { steps(run, wizard); }
 					catch (Exception ex) { error = ex; }
 					run.Answer = DialogResult.Yes;
+					// Closing the wizard does not hide its page, which would stay subscribed to the device managers.
+					wizard.GetCurrentPage().Visible = false;
 					wizard.Close();
 				};
 				wizard.Start();
@@ -84,7 +87,7 @@ namespace Neurotec.Tests.Pages
 					{
 						ComboBox combo = c as ComboBox;
 						if (combo != null && combo.DropDownStyle != ComboBoxStyle.DropDownList)
-							combo.Text = NextFile;
+							combo.Text = Path.GetFileName(NextFile);
 					}
 					NextFile = null;
 					foreach (Control c in form.Controls)
@@ -106,9 +109,11 @@ namespace Neurotec.Tests.Pages
 			}
 		}
 
-		// Clicks the button with a file dialog that chooses the file.
-		public void ClickWithFile(Button button, string file)
+		// Clicks the button whose file dialog then chooses the file in its folder.
+		public void ClickWithFile(Button button, FileDialog dialog, string file)
 		{
+			dialog.InitialDirectory = Path.GetDirectoryName(file);
+			dialog.FileName = Path.GetFileName(file);
 			NextFile = file;
 			button.PerformClick();
 		}

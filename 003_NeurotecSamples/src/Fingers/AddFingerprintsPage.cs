@@ -1513,6 +1513,7 @@ namespace Neurotec.Samples.Fingers
                 ExtractTaskContext context = new ExtractTaskContext();
                 context.Image = (NGrayscaleImage)actImg.Clone();
                 context.Position = NFPosition.Unknown;
+                context.Impression = impressionType;
 
                 // extract
                 try
@@ -1583,6 +1584,7 @@ namespace Neurotec.Samples.Fingers
                         context.Image = actImg;
                         context.Position = finger.Position;
                         context.MissingPositions = finger.MissingPositions;
+                        context.Impression = impressionType;
 
                         Exception taskError = LongTaskForm.RunLongTask("Extracting", ExtractDoWork, context, this).Error;
                         if (taskError != null) throw taskError;
