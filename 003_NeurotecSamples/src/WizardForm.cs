@@ -44,6 +44,7 @@ namespace Neurotec.Samples
 			if (SampleSettingsProvider.IsMonoRuntime)
 			{
 				this.btnCancel.Click += this.btnCancel_Click;
+				this.btnCancel.DialogResult = DialogResult.None;
 			}
 
 			foreach (WizardPage page in pages)
@@ -233,7 +234,7 @@ namespace Neurotec.Samples
 				}
 			}
 
-			OnWizardAction(WizardAction.Cancel);
+			e.Cancel = !CancelPage();
 		}
 
 		private void pbLogo_DoubleClick(object sender, EventArgs e)
