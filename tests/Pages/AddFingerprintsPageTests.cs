@@ -202,5 +202,31 @@ namespace Neurotec.Tests.Pages
 				Assert.Equal(NFPosition.Unknown, List(page).Records[0].Template.Position);
 			}, page);
 		}
+
+		// Slaps are offered only with the finger segmentation licence, which the stand-in refuses: the page's own
+		// extraction is handed a slap image directly.
+		[Fact]
+		public void SlapImageIsCutIntoFingersThatAreListedRemovedAndPutIntoTheTemplate()
+		{
+			string slap = Image(TestImages.Slap(10), "slap.png");
+			AddFingerprintsPage page = new AddFingerprintsPage();
+			PageRun.Run((r, wizard) =>
+			{
+				Type contextType = typeof(AddFingerprintsPage).GetNestedType("ExtractTaskContext", BindingFlags.NonPublic);
+				object context = Activator.CreateInstance(contextType);
+				contextType.GetProperty("Image").SetValue(context, Utilities.ConvertImage(NImage.FromFile(slap)), null);
+				contextType.GetProperty("Position").SetValue(context, NFPosition.PlainLeftFourFingers, null);
+				PageRun.Call(page, "ExtractDoWork", null, new System.ComponentModel.DoWorkEventArgs(context));
+				FingerRecord record = (FingerRecord)PageRun.Call(page, "SetRecordFromContext", context);
+				List(page).AddFingerRecord(record);
+				TreeView tree = PageRun.Field<TreeView>(List(page), "treeView");
+				Assert.Equal(4, tree.Nodes[0].Nodes.Count);
+				tree.SelectedNode = tree.Nodes[0].Nodes[0];
+				PageRun.Click(List(page), "btnRemove");
+				PageRun.Click(wizard, "btnNext");
+				Assert.Equal(new[] { NFPosition.LeftRingFinger, NFPosition.LeftMiddleFinger, NFPosition.LeftIndexFinger },
+					WizardData.NewFingers.ConvertAll(f => f.Template.Position).ToArray());
+			}, page, new ResultPage());
+		}
 	}
 }
