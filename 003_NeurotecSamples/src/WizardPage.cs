@@ -46,5 +46,16 @@ namespace Neurotec.Samples
 				if (PageClosed != null) PageClosed(this);
 			}
 		}
+
+		// Closing the wizard disposes the page it shows without hiding it: the page is closed then.
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing && _opened)
+			{
+				_opened = false;
+				if (PageClosed != null) PageClosed(this);
+			}
+			base.Dispose(disposing);
+		}
 	}
 }

@@ -43,8 +43,6 @@ namespace Neurotec.Tests.Pages
 					try { steps(run, wizard); }
 					catch (Exception ex) { error = ex; }
 					run.Answer = DialogResult.Yes;
-					// Closing the wizard does not hide its page, which would stay subscribed to the device managers.
-					wizard.GetCurrentPage().Visible = false;
 					wizard.Close();
 				};
 				wizard.Start();
