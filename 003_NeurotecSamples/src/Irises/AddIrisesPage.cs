@@ -388,7 +388,7 @@ namespace Neurotec.Samples.Irises
 					RunWorkerCompletedEventArgs result = LongTaskForm.RunLongTask("Extracting", ExtractDoWork, ctx, this);
 					if (result.Error != null)
 						throw result.Error;
-					ctx.IrisView.Record = new IrisRecord(ctx.Record, ctx.SegmentationDetails, ctx.Image);
+					Invoke(new MethodInvoker(() => ctx.IrisView.Record = new IrisRecord(ctx.Record, ctx.SegmentationDetails, ctx.Image)));
 					SetIrisAsActive(null);
 				}
 				catch (Exception exc)
