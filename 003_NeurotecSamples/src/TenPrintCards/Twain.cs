@@ -156,7 +156,7 @@ namespace Neurotec.Samples.TenPrintCards
 			{
 				Check(Entry(IntPtr.Zero, TwDG.Control, DatParent, MsgOpenDSM, p), "opening the data source manager");
 				_dsmOpen = true;
-				Check(Entry(IntPtr.Zero, TwDG.Control, DatIdentity, MsgGetDefault, _source), "finding the default scanner");
+				Entry(IntPtr.Zero, TwDG.Control, DatIdentity, MsgGetDefault, _source);
 			}
 			finally
 			{
