@@ -27,6 +27,8 @@ namespace Neurotec.Tests.Pages
 		private Exception _dialogError;
 		private Form _dialogShown;
 		private DateTime _dialogSeen;
+		private bool _folderChosen;
+		private bool _inFolder;
 
 		public static PageRun Run(Action<PageRun, WizardForm> steps, params WizardPage[] pages)
 		{
@@ -72,22 +74,34 @@ namespace Neurotec.Tests.Pages
 				if (form.GetType().FullName.Contains("CommonDialog") && NextFile != null)
 				{
 					// Mono's file dialog makes thumbnails of the folder's images on a thread and deadlocks when it
-					// is closed before they are done: give it time, as a user would.
+					// is closed before they are done: give it time, as a user would. The folder is chosen first (the
+					// dialog may start in a virtual folder where a full path is not taken), then the file.
 					if (_dialogShown != form)
 					{
 						_dialogShown = form;
 						_dialogSeen = DateTime.Now;
+						_folderChosen = _inFolder;
+						_inFolder = false;
 					}
 					if (DateTime.Now - _dialogSeen < TimeSpan.FromMilliseconds(1500))
 						return;
-					_dialogShown = null;
+					string text = _folderChosen ? Path.GetFileName(NextFile) : Path.GetDirectoryName(NextFile);
+					if (_folderChosen)
+					{
+						_dialogShown = null;
+						NextFile = null;
+					}
+					else
+					{
+						_folderChosen = true;
+						_dialogSeen = DateTime.Now;
+					}
 					foreach (Control c in form.Controls)
 					{
 						ComboBox combo = c as ComboBox;
 						if (combo != null && combo.DropDownStyle != ComboBoxStyle.DropDownList)
-							combo.Text = Path.GetFileName(NextFile);
+							combo.Text = text;
 					}
-					NextFile = null;
 					foreach (Control c in form.Controls)
 					{
 						Button button = c as Button;
@@ -113,6 +127,7 @@ namespace Neurotec.Tests.Pages
 			dialog.InitialDirectory = Path.GetDirectoryName(file);
 			dialog.FileName = Path.GetFileName(file);
 			NextFile = file;
+			_inFolder = true;
 			button.PerformClick();
 		}
 
