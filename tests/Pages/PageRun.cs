@@ -25,6 +25,10 @@ namespace Neurotec.Tests.Pages
 		public Action<Form> OnDialog;
 		private readonly List<Form> _dialogs = new List<Form>();
 		private Exception _dialogError;
+		private Form _dialogShown;
+		private DateTime _dialogSeen;
+		private bool _folderChosen;
+		private bool _inFolder;
 
 		public static PageRun Run(Action<PageRun, WizardForm> steps, params WizardPage[] pages)
 		{
@@ -72,19 +76,41 @@ namespace Neurotec.Tests.Pages
 				}
 				if (form.GetType().FullName.Contains("CommonDialog") && NextFile != null)
 				{
+					// Mono's file dialog makes thumbnails of the folder's images on a thread and deadlocks when it
+					// is closed before they are done: give it time, as a user would. The folder is chosen first (the
+					// dialog may start in a virtual folder where a full path is not taken), then the file.
+					if (_dialogShown != form)
+					{
+						_dialogShown = form;
+						_dialogSeen = DateTime.Now;
+						_folderChosen = _inFolder;
+						_inFolder = false;
+					}
+					if (DateTime.Now - _dialogSeen < TimeSpan.FromMilliseconds(1500))
+						return;
+					string text = _folderChosen ? Path.GetFileName(NextFile) : Path.GetDirectoryName(NextFile);
+					if (_folderChosen)
+					{
+						_dialogShown = null;
+						NextFile = null;
+					}
+					else
+					{
+						_folderChosen = true;
+						_dialogSeen = DateTime.Now;
+					}
 					foreach (Control c in form.Controls)
 					{
 						ComboBox combo = c as ComboBox;
 						if (combo != null && combo.DropDownStyle != ComboBoxStyle.DropDownList)
-							combo.Text = NextFile;
+							combo.Text = text;
 					}
-					NextFile = null;
 					foreach (Control c in form.Controls)
 					{
 						Button button = c as Button;
 						// Clicked after this tick, so that a message box the dialog shows is answered by the next one.
 						if (button != null && (button.Text == "Open" || button.Text == "Save"))
-							form.BeginInvoke((MethodInvoker)button.PerformClick);
+							form.BeginInvoke(new MethodInvoker(button.PerformClick));
 					}
 					return;
 				}
@@ -99,10 +125,13 @@ namespace Neurotec.Tests.Pages
 			}
 		}
 
-		// Clicks the button with a file dialog that chooses the file.
-		public void ClickWithFile(Button button, string file)
+		// Clicks the button whose file dialog then chooses the file in its folder.
+		public void ClickWithFile(Button button, FileDialog dialog, string file)
 		{
+			dialog.InitialDirectory = Path.GetDirectoryName(file);
+			dialog.FileName = Path.GetFileName(file);
 			NextFile = file;
+			_inFolder = true;
 			button.PerformClick();
 		}
 
