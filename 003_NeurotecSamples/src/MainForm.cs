@@ -199,8 +199,19 @@ namespace Neurotec.Samples
 		private void btnCheckDatabase_Click(object sender, EventArgs e)
 		{
 			DatabaseConnection db = GetDatabaseConnection();
-			bool connected = db != null && db.CheckConnection();
-			Utilities.ShowInformation(connected ? "Connected to the database." : "Could not connect to the database.");
+			string reason = "";
+			bool connected;
+			try
+			{
+				connected = db != null && db.CheckConnection();
+			}
+			catch (Exception ex)
+			{
+				// e.g. a provider whose client library is missing here (Oracle)
+				connected = false;
+				reason = "\r\nReason: " + ex.Message;
+			}
+			Utilities.ShowInformation(connected ? "Connected to the database." : "Could not connect to the database." + reason);
 		}
 
 		/// <summary>Sets WizardData for the scenario and connection before any page is made.</summary>
