@@ -100,10 +100,11 @@ namespace Neurotec.Samples
 		/// <summary>Whether one of the records holds the same finger as the template.</summary>
 		public bool RecordsContainsFingerprint(FingerRecord[] records, NFRecord template)
 		{
+			NBuffer probe = template.Save();
 			foreach (FingerRecord record in records)
 			{
 				NMatchingDetails details;
-				if (record != null && record.Template != null && Verify(record.Template.Save(), template.Save(), out details) > 0)
+				if (record != null && record.Template != null && Verify(record.Template.Save(), probe, out details) > 0)
 				{
 					return true;
 				}
