@@ -181,7 +181,9 @@ namespace Neurotec.Samples
 			combo.Items.Clear();
 			try
 			{
-				combo.Items.AddRange(getItems(db));
+				// A connection that cannot list answers null: the box stays empty.
+				string[] items = getItems(db);
+				if (items != null) combo.Items.AddRange(items);
 			}
 			catch (Exception ex)
 			{
@@ -221,6 +223,7 @@ namespace Neurotec.Samples
 			WizardData.UseLocalDb = rbLocal.Checked;
 			WizardData.CancelButtonWizardPage = "";
 			WizardData.ErrorMessage = "";
+			WizardData.CheckForDuplicatesBeforeEnrollment = false;
 			WizardData.AcceleratorMode = false;
 			if (rbLocal.Checked)
 			{

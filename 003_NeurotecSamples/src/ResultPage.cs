@@ -43,11 +43,6 @@ namespace Neurotec.Samples
 			PageOpened += ResultPage_PageOpened;
 		}
 
-		public string ResultText
-		{
-			get { return tbResult.Text; }
-		}
-
 		private void ResultPage_PageOpened(WizardPage page, bool prevPageCanceled)
 		{
 			_wizard.ButtonNextEnabled = false;
@@ -108,7 +103,9 @@ namespace Neurotec.Samples
 					Dictionary<string, string> fields = new Dictionary<string, string>();
 					foreach (DataGridViewRow row in dgvFields.Rows)
 					{
-						fields[(string)row.Cells[0].Value] = Convert.ToString(row.Cells[1].Value);
+						string value = Convert.ToString(row.Cells[1].Value);
+						// An empty field is left to the column's default (an auto-numbered id, NULL).
+						if (value != string.Empty) fields[(string)row.Cells[0].Value] = value;
 					}
 					ClusterClient.Instance.EnrollTemplate(WizardData.TemplateId, WizardData.Template.Save().ToByteArray(), fields);
 				}

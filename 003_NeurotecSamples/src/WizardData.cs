@@ -21,7 +21,7 @@ namespace Neurotec.Samples
 		private static bool _acceleratorMode;
 		private static Database _localDatabase;
 		private static WizardScenario _scenario;
-		private static string _cancelButtonWizardPage = "";
+		private static string _cancelButtonWizardPage;
 		private static ClusterClient.MatchingTask _clusterTask;
 		private static MatchingResult[] _localMatchingResults;
 		private static string _enrollmentResults;

@@ -13,7 +13,6 @@
  * else the host name); an id-generator path, when given, must exist.
  * The licence and trial server is not here: NTestTrialServer, NActivateOnline and the deactivation
  * IDs always refuse with N_E_SERVER_UNAVAILABLE.
- * NStubLiveStrings and NStubFreeCalls count strings handed out and not yet freed, and NFree calls.
  */
 #include <stdio.h>
 #include <stdlib.h>
@@ -29,32 +28,20 @@
 #define N_E_ALREADY_EXISTS -6
 #define N_E_SERVER_UNAVAILABLE -7
 
-static int liveStrings;
-static int freeCalls;
-
 static char * NewString(const char * value)
 {
 	char * s = malloc(strlen(value) + 1);
 	if (s)
 	{
 		strcpy(s, value);
-		liveStrings++;
 	}
 	return s;
 }
 
 void NFree(void * ptr)
 {
-	freeCalls++;
-	if (ptr)
-	{
-		free(ptr);
-		liveStrings--;
-	}
+	free(ptr);
 }
-
-int NStubLiveStrings(void) { return liveStrings; }
-int NStubFreeCalls(void) { return freeCalls; }
 
 /* Services */
 

@@ -46,7 +46,7 @@ namespace Neurotec.Tests.Cluster
 		}
 
 		// Runs the pages from the first to the result page and returns what the result page shows; where it asks for
-		// the values of the database's other columns, enters 1 for each (the SQLite table's own id is an integer).
+		// the values of the database's other columns, leaves them empty (the SQLite table numbers its own id).
 		private static string RunToResult(params WizardPage[] pages)
 		{
 			ResultPage result = new ResultPage();
@@ -56,13 +56,12 @@ namespace Neurotec.Tests.Cluster
 			string text = null;
 			PageRun.Run((run, wizard) =>
 			{
-				PageRun.WaitFor(() => result.Visible && result.ResultText != "");
+				PageRun.WaitFor(() => result.Visible && PageRun.Field<TextBox>(result, "tbResult").Text != "");
 				if (PageRun.Field<Button>(result, "btnEnroll").Visible)
 				{
-					foreach (DataGridViewRow row in PageRun.Field<DataGridView>(result, "dgvFields").Rows) row.Cells[1].Value = "1";
 					PageRun.Click(result, "btnEnroll");
 				}
-				text = result.ResultText;
+				text = PageRun.Field<TextBox>(result, "tbResult").Text;
 			}, all);
 			return text;
 		}

@@ -3,8 +3,10 @@ using System.Collections.Generic;
 using System.Data.Common;
 using System.Data.SQLite;
 using System.IO;
+using System.Windows.Forms;
 using MySql.Data.MySqlClient;
 using Neurotec.Samples;
+using Neurotec.Tests.Pages;
 using Npgsql;
 using Xunit;
 
@@ -130,6 +132,36 @@ namespace Neurotec.Tests.Database
 			ClusterClient.Instance.SetDatabaseConnection(connection);
 			Assert.Equal(new[] { "name" }, ClusterClient.Instance.CustomDataFields);
 			ClusterClient.Instance.SetDatabaseConnection(null);
+		}
+
+		// The main window's table and column lists with a wrong password: the boxes stay empty and no error shows.
+		[Fact]
+		public void MainWindowListsStayEmptyWithWrongPassword()
+		{
+			ComboBox table = null, idField = null;
+			string[] messages = null;
+			WizardData.CancelButtonWizardPage = "";
+			PageRun.Run((r, wizard) =>
+			{
+				using (MainForm main = new MainForm())
+				{
+					PageRun.Field<RadioButton>(main, "rbRemote").Checked = true;
+					PageRun.Field<ComboBox>(main, "cbDbType").SelectedItem = "MySql";
+					PageRun.Field<TextBox>(main, "tbDbServer").Text = "127.0.0.1";
+					PageRun.Field<TextBox>(main, "tbDbName").Text = "neurotec_test";
+					PageRun.Field<TextBox>(main, "tbDbUser").Text = "neurotec_test";
+					PageRun.Field<TextBox>(main, "tbDbPassword").Text = "wrong";
+					table = PageRun.Field<ComboBox>(main, "cbTable");
+					idField = PageRun.Field<ComboBox>(main, "cbIdField");
+					table.Text = "usertbl";
+					PageRun.Call(table, "OnDropDown", EventArgs.Empty);
+					PageRun.Call(idField, "OnDropDown", EventArgs.Empty);
+					messages = r.Messages.ToArray();
+				}
+			}, new WizardPage());
+			Assert.Empty(messages);
+			Assert.Empty(table.Items);
+			Assert.Empty(idField.Items);
 		}
 
 		[Fact]

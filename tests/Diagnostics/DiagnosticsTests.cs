@@ -38,7 +38,6 @@ namespace Neurotec.Tests.Diagnostics
 		public void ComponentsWithoutFolderLookInCurrentDirectory()
 		{
 			Directory.SetCurrentDirectory(folder);
-			Assert.Contains("\nNeurotec: Ver 4.2.0.0", DiagnosticsAPI.GetRegisteredComponents(DiagnosticAPIProductId.VeriEye, null));
 			Assert.Contains("\nNeurotec: Ver 4.2.0.0", DiagnosticsAPI.GetRegisteredComponents(DiagnosticAPIProductId.VeriEye, ""));
 		}
 

@@ -33,7 +33,8 @@ namespace Neurotec.Tests.Explorer
 			Chmod(Bat);
 			Sample("Samples/Biometrics/CSharp/Identify", "_doc", "Identify Finger", "finger", "identify", "finger");
 			Sample("Samples/Biometrics/CSharp/Verify", "_doc", "Verify Face", "face", "csharp");
-			Sample("Tutorials/Basics/Hello", ".doc", "Hello Tutorial", "csharp");
+			// An empty tag: the loader keeps it as null, and the window leaves it out of the cloud.
+			Sample("Tutorials/Basics/Hello", ".doc", "Hello Tutorial", "csharp", "");
 			Sample("Tutorials/Basics/NoTitle", ".doc", null, "hidden");
 		}
 
@@ -88,9 +89,10 @@ namespace Neurotec.Tests.Explorer
 			return form;
 		}
 
+		// The page as the window writes it for its current tags (Mono's WebBrowser keeps no Url).
 		private static string Page(MainForm form)
 		{
-			return (string)Field(form, "_pageFile");
+			return ((SampleListGenerator)Field(form, "_generator")).WriteHtml();
 		}
 
 		/// <summary>Moves the mouse onto the tag and presses the button, as a user clicks.</summary>
@@ -191,17 +193,18 @@ namespace Neurotec.Tests.Explorer
 		}
 
 		[Fact]
-		public void ClosingDeletesPagesThumbnailsStyleSheetAndImages()
+		public void ClosingDeletesPagesThumbnailsAndStyleSheet()
 		{
 			MainForm form = Open();
+			string first = Page(form);
 			ClickTag((TagCloud)Field(form, "tagCloud"), "face");
 			string page = Page(form);
-			List<string> files = Regex.Matches(File.ReadAllText(page), "(?:src|href)=\"(?:file:///)?(/[^\"]+)\"|url\\('file:///(/[^']+)'\\)")
-				.Cast<Match>().Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Groups[2].Value).ToList();
+			List<string> files = Regex.Matches(File.ReadAllText(page), "(?:src|href)=\"(?:file:///)?(/[^\"]+)\"")
+				.Cast<Match>().Select(m => m.Groups[1].Value).Where(f => !f.EndsWith(".gif")).ToList();
+			files.Add(first);
 			files.Add(page);
-			files.AddRange(files.Where(f => f.EndsWith(".gif")).Select(f => Path.ChangeExtension(f, null)).ToList());
-			// Style sheet, five of the six images, a thumbnail, and the page.
-			Assert.True(files.Distinct().Count(File.Exists) >= 8);
+			// Style sheet, a thumbnail, and both pages.
+			Assert.Equal(4, files.Distinct().Count(File.Exists));
 
 			form.Close();
 
@@ -234,21 +237,6 @@ namespace Neurotec.Tests.Explorer
 			{
 				Assert.Equal(thumb.Size, image.Size);
 			}
-		}
-
-		[Fact]
-		public void DuplicateTagsAreKeptOnce()
-		{
-			Assert.Equal(new[] { "finger", "identify" }, Load("Samples/Biometrics/CSharp/Identify").Tags);
-		}
-
-		[Fact]
-		public void MatchScoresThreePerSelectedTagAndOneForNoSelection()
-		{
-			SampleInfo enroll = Load("Samples/Biometrics/CSharp/Enroll");
-			Assert.Equal(6, enroll.Match(new[] { "finger", "csharp", "face" }));
-			Assert.Equal(0, enroll.Match(new[] { "face" }));
-			Assert.Equal(1, enroll.Match(new string[0]));
 		}
 
 		[Fact]

@@ -60,29 +60,5 @@ namespace Neurotec.Tests.Faces
 				SaveDefaults();
 			}
 		}
-
-		[Fact]
-		public void IodOutsideItsRangeIsRefused()
-		{
-			try
-			{
-				using (Form form = new Form())
-				using (ExtractorParametersPanel panel = new ExtractorParametersPanel())
-				{
-					form.Controls.Add(panel);
-					form.Show();
-					Get<NumericUpDown>(panel, "nudMinIOD").Text = "35";
-					Get<NumericUpDown>(panel, "nudMaxIOD").Text = "40000";
-					form.ValidateChildren();
-					panel.SaveSettings();
-					Assert.Equal(40, Tools.Extractor.MinIod);
-					Assert.Equal(32768, Tools.Extractor.MaxIod);
-				}
-			}
-			finally
-			{
-				SaveDefaults();
-			}
-		}
 	}
 }

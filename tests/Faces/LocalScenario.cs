@@ -41,7 +41,7 @@ namespace Neurotec.Tests.Faces
 					PageRun.Click(wizard, "btnNext");
 					PageRun.WaitFor(() => wizard.GetCurrentPage() == result, 30000);
 					Assert.Empty(run.Messages);
-					text = result.ResultText;
+					text = PageRun.Field<TextBox>(result, "tbResult").Text;
 				}, pages.ToArray());
 			}
 			finally

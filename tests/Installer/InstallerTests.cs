@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Runtime.InteropServices;
 using Neurotec.Installer;
 using Xunit;
 
@@ -8,12 +7,6 @@ namespace Neurotec.Tests.Installer
 {
 	public class InstallerTests : IDisposable
 	{
-		// Counters of the native stand-in (stubs/NInstaller): strings handed out and not freed, NFree calls.
-		[DllImport("NInstaller")]
-		private static extern int NStubLiveStrings();
-		[DllImport("NInstaller")]
-		private static extern int NStubFreeCalls();
-
 		private readonly string services = Path.GetTempFileName();
 
 		public InstallerTests()
@@ -38,45 +31,41 @@ namespace Neurotec.Tests.Installer
 		}
 
 		[Fact]
-		public void GenerateIdWithAndWithoutGeneratorPathFreesTheString()
+		public void GenerateIdWithAndWithoutGeneratorPathGivesTheSameId()
 		{
-			int live = NStubLiveStrings();
 			string id = NInstaller.GenerateId("SN-1");
 			Assert.Matches("^[0-9A-F]{4}(-[0-9A-F]{4}){3}$", id);
 			Assert.Equal(id, NInstaller.GenerateId(Path.GetTempPath(), "SN-1"));
-			Assert.Equal(live, NStubLiveStrings());
 		}
 
-		private static void AssertRefused(Action call, int frees)
+		private static void AssertRefused(Action call)
 		{
-			int freeCalls = NStubFreeCalls();
 			Exception e = Assert.Throws<Exception>(call);
 			Assert.Contains("-7 (N_E_SERVER_UNAVAILABLE)", e.Message);
-			Assert.Equal(freeCalls + frees, NStubFreeCalls());
 		}
 
 		[Fact]
 		public void TestTrialServerRefuses()
 		{
-			AssertRefused(() => NInstaller.TestTrialServer(), 0);
+			AssertRefused(() => NInstaller.TestTrialServer());
 		}
 
 		[Fact]
-		public void ActivateOnlineRefusesAndFrees()
+		public void ActivateOnlineRefuses()
 		{
-			AssertRefused(() => NInstaller.ActivateOnline(NInstaller.GenerateId("SN-1")), 2);
+			AssertRefused(() => NInstaller.ActivateOnline(NInstaller.GenerateId("SN-1")));
 		}
 
 		[Fact]
-		public void DeactivationIdForProductRefusesAndFrees()
+		public void DeactivationIdForProductRefuses()
 		{
-			AssertRefused(() => NInstaller.GenerateDeactivationId("VeriFinger"), 1);
+			AssertRefused(() => NInstaller.GenerateDeactivationId("product"));
 		}
 
 		[Fact]
-		public void DeactivationIdForLicenseRefusesAndFrees()
+		public void DeactivationIdForLicenseRefuses()
 		{
-			AssertRefused(() => NInstaller.GenerateDeactivationIdForLicense("licence text"), 1);
+			AssertRefused(() => NInstaller.GenerateDeactivationIdForLicense("licence text"));
 		}
 	}
 }

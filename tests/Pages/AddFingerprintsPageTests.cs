@@ -223,6 +223,7 @@ namespace Neurotec.Tests.Pages
 				Assert.Equal(4, tree.Nodes[0].Nodes.Count);
 				tree.SelectedNode = tree.Nodes[0].Nodes[0];
 				PageRun.Click(List(page), "btnRemove");
+				Assert.Equal(3, tree.Nodes[0].Nodes.Count);
 				PageRun.Click(wizard, "btnNext");
 				Assert.Equal(new[] { NFPosition.LeftRingFinger, NFPosition.LeftMiddleFinger, NFPosition.LeftIndexFinger },
 					WizardData.NewFingers.ConvertAll(f => f.Template.Position).ToArray());

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Text;
-using Neurotec.Biometrics.Standards;
 
 namespace Neurotec.Tests.Standards
 {
@@ -122,11 +121,9 @@ namespace Neurotec.Tests.Standards
 	// Standard records written byte by byte as each standard's published layout gives them.
 	internal static class StandardRecords
 	{
-		public static byte[] Fmr(BdifStandard standard)
+		public static byte[] Fmr()
 		{
-			RecordBytes r = new RecordBytes().Ascii("FMR\0").Ascii(" 20\0");
-			if (standard == BdifStandard.Iso) r.N(0, 4);
-			else r.N(0, 2).N(0x00330001, 4); // record length, CBEFF product identifier
+			RecordBytes r = new RecordBytes().Ascii("FMR\0").Ascii(" 20\0").N(0, 4);
 			r.N(0, 2).N(400, 2).N(500, 2).N(197, 2).N(197, 2).N(2, 1).N(0, 1); // equipment, size, resolution, views
 			r.N(2, 1).N(0x01, 1).N(70, 1).N(2, 1); // right index, view 0 live-scan rolled, quality, 2 minutiae
 			r.N((1 << 14) | 100, 2).N(200, 2).N(64, 1).N(80, 1);
@@ -135,14 +132,14 @@ namespace Neurotec.Tests.Standards
 			r.N(7, 1).N(0x10, 1).N(60, 1).N(1, 1); // left index, view 1 live-scan plain, quality, 1 minutia
 			r.N(300, 2).N(10, 2).N(0, 1).N(50, 1);
 			r.N(4, 2).N(0, 4); // 4 bytes of extended data
-			return r.WithLength(8, standard == BdifStandard.Iso ? 4 : 2);
+			return r.WithLength(8, 4);
 		}
 
-		public static byte[] Fir(BdifStandard standard, int compression, byte[][] images)
+		// PNG-compressed views
+		public static byte[] Fir(byte[][] images)
 		{
 			RecordBytes r = new RecordBytes().Ascii("FIR\0").Ascii("010\0").N(0, 6);
-			if (standard == BdifStandard.Ansi) r.N(0x00330001, 4);
-			r.N(0, 2).N(31, 2).N(images.Length, 1).N(1, 1).N(500, 2).N(500, 2).N(500, 2).N(500, 2).N(8, 1).N(compression, 1).N(0, 2);
+			r.N(0, 2).N(31, 2).N(images.Length, 1).N(1, 1).N(500, 2).N(500, 2).N(500, 2).N(500, 2).N(8, 1).N(5, 1).N(0, 2);
 			for (int i = 0; i < images.Length; i++)
 			{
 				r.N(14 + images[i].Length, 4).N(i == 0 ? 1 : 6, 1).N(1, 1).N(1, 1).N(80, 1).N(i, 1).N(120, 2).N(150, 2).N(0, 1).Bytes(images[i]);
@@ -198,13 +195,6 @@ namespace Neurotec.Tests.Standards
 				11, "NONE", 12, "8", 13, "7", 999, pixels);
 			byte[] file = new RecordBytes().Bytes(type1).Bytes(type9).Bytes(type14).ToArray();
 			return file;
-		}
-
-		public static byte[] Take(byte[] bytes, int length)
-		{
-			byte[] result = new byte[length];
-			Array.Copy(bytes, result, length);
-			return result;
 		}
 	}
 }

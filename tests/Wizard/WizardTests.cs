@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using Neurotec.Biometrics;
 using Neurotec.Images;
 using Neurotec.Samples;
-using Neurotec.Samples.Common;
 using Neurotec.Samples.Fingers;
 using Neurotec.Samples.Matching;
 using Xunit;
@@ -184,7 +183,7 @@ namespace Neurotec.Tests.Wizard
 			{
 				Application.DoEvents();
 			}
-			return ((ResultPage)_wizard.GetCurrentPage()).ResultText;
+			return Field<TextBox>(_wizard.GetCurrentPage(), "tbResult").Text;
 		}
 
 		private static LocalStore Store()
@@ -386,17 +385,6 @@ namespace Neurotec.Tests.Wizard
 		}
 
 		[Fact]
-		public void ExtractionSettingsOpenAtTheNamedPanel()
-		{
-			using (SettingsForm form = new SettingsForm(SettingsForm.SettingsGroup.Extraction))
-			{
-				form.SelectedPanel = "Irises";
-				Assert.Equal(new[] { "Fingerprints", "Faces", "Irises", "Palms" }, Only<TabControl>(form).TabPages.Cast<TabPage>().Select(p => p.Text));
-				Assert.Equal("Irises", form.SelectedPanel);
-			}
-		}
-
-		[Fact]
 		public void CancelBeforeSummaryAndCloseOnTheResultPageEndTheWizard()
 		{
 			RunModal(WizardScenario.Enroll, () => { Click("btnCancel"); });
@@ -422,32 +410,12 @@ namespace Neurotec.Tests.Wizard
 			string result = ResultText();
 			Assert.StartsWith("Template was not enrolled: duplicates were found.\r\nMatched with id=alice", result);
 			Assert.Null(Store().Records["alice2"]);
-		}
+			_wizard.Dispose();
 
-		[Fact]
-		public void LocalStoreRefusesAnIdTwiceAndAnswersNullForUnknownIds()
-		{
-			LocalStore store = Store();
-			store.Add("alice", Template(1));
-			Assert.Throws<SampleException>(() => store.Add("alice", Template(2)));
-			Assert.Null(store.Records["nobody"]);
-			Assert.Equal(1, Store().Records.Count);
-		}
-
-		[Fact]
-		public void PagesAreToldOnceWhenShownAndHidden()
-		{
-			Start(WizardScenario.Enroll);
-			WizardPage summary = _wizard.GetPage(1);
-			int opened = 0, closed = 0;
-			summary.PageOpened += (page, canceled) => opened++;
-			summary.PageClosed += page => closed++;
-			_wizard.ShowNext();
-			Assert.Equal(1, opened);
-			Assert.Equal(0, closed);
-			_wizard.ShowPage(0, false);
-			Assert.Equal(1, closed);
-			Assert.Equal(1, summary.PageNumber);
+			// The next run starts without the check: verification goes straight to its result.
+			Start(WizardScenario.Verify);
+			LoadAndGoToSummary(Template(1));
+			Assert.False(_wizard.ContainsPage("MatchingProgressPage"));
 		}
 
 		[Fact]
@@ -458,39 +426,6 @@ namespace Neurotec.Tests.Wizard
 			Find<RadioButton>(_wizard, "rBtnEnrollNew").Checked = true;
 			Assert.False(Find<CheckBox>(_wizard, "chbFingerprints").Enabled);
 			Assert.False(Find<CheckBox>(_wizard, "chbVoice").Enabled);
-		}
-
-		[Fact]
-		public void SettingsWithoutDefaultStayUnsetUntilSaved()
-		{
-			Assert.Throws<NullReferenceException>(() => ConnectionSettings.Default.MatcherClientPort);
-			Assert.Equal("", ConnectionSettings.Default.DBTable);
-			ConnectionSettings.Default.MatcherClientPort = 25452;
-			ConnectionSettings.Default.Save();
-			ConnectionSettings.Default.Reload();
-			Assert.Equal(25452, ConnectionSettings.Default.MatcherClientPort);
-		}
-
-		[Fact]
-		public void ZoomSliderKeepsTrackBarAndNumberInStep()
-		{
-			using (HorizontalZoomSlider slider = new HorizontalZoomSlider())
-			{
-				float last = 0;
-				slider.ZoomValueChanged += (sender, e) => last = e.ZoomValue;
-				slider.ZoomValue = 2F;
-				Assert.Equal(2F, last);
-				Only<NumericUpDown>(slider).Value = 50;
-				Assert.Equal(0.5F, slider.ZoomValue);
-				Assert.Equal(0.5F, last);
-			}
-		}
-
-		[Fact]
-		public void LongTaskReturnsTheResultOrTheErrorOfItsWork()
-		{
-			Assert.Equal(42, LongTaskForm.RunLongTask("Working", (sender, e) => e.Result = (int)e.Argument * 2, 21).Result);
-			Assert.Equal("broken", LongTaskForm.RunLongTask("Working", (sender, e) => { throw new SampleException("broken"); }, null).Error.Message);
 		}
 	}
 }

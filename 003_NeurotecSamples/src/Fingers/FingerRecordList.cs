@@ -65,7 +65,7 @@ namespace Neurotec.Samples.Fingers
 
             // Reached for top-level nodes and for a child whose parent still holds two or more
             // fingers.
-            this.treeView.Nodes.Remove(selectedNode);
+            selectedNode.Remove();
             // Calling the handler directly once the tree is empty disables the remove button and
             // notifies listeners.
             if (this.treeView.Nodes.Count == 0)

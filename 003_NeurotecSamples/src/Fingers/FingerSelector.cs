@@ -2293,7 +2293,8 @@ namespace Neurotec.Samples.Fingers
                 {
                     if (fr != null)
                     {
-                        MouseEventArgs evdata = new MouseEventArgs(e.Button, e.Clicks, PointToClient(hc.PointToScreen(e.Location)).X, PointToClient(hc.PointToScreen(e.Location)).Y, e.Delta);
+                        Point clickPoint = PointToClient(hc.PointToScreen(e.Location));
+                        MouseEventArgs evdata = new MouseEventArgs(e.Button, e.Clicks, clickPoint.X, clickPoint.Y, e.Delta);
                         if (fr is MultiFinger)
                         {
                             NFPosition pos = NFPosition.Unknown;
@@ -2335,7 +2336,8 @@ namespace Neurotec.Samples.Fingers
                             _mouseLocation = new Point(-1, -1);
                             if (PositionMouseClick != null)
                             {
-                                MouseEventArgs evdata = new MouseEventArgs(e.Button, e.Clicks, PointToClient(hc.PointToScreen(e.Location)).X, PointToClient(hc.PointToScreen(e.Location)).Y, e.Delta);
+                                Point clickPoint = PointToClient(hc.PointToScreen(e.Location));
+                                MouseEventArgs evdata = new MouseEventArgs(e.Button, e.Clicks, clickPoint.X, clickPoint.Y, e.Delta);
                                 foreach (Palm f in _palms)
                                 {
                                     if (f.Selected)

@@ -17,7 +17,6 @@ namespace Neurotec.SampleExplorer
 	{
 		private readonly string _kitPath;
 		private SampleListGenerator _generator;
-		private string _pageFile;
 
 		public MainForm()
 			: this(Path.GetFullPath(Path.Combine(Application.StartupPath, Path.Combine("..", ".."))))
@@ -58,6 +57,10 @@ namespace Neurotec.SampleExplorer
 				samples.Add(info);
 				foreach (string tag in info.Tags)
 				{
+					if (tag == null)
+					{
+						continue;
+					}
 					int count;
 					tagCounts.TryGetValue(tag, out count);
 					tagCounts[tag] = count + 1;
@@ -76,8 +79,8 @@ namespace Neurotec.SampleExplorer
 		private void ShowPage()
 		{
 			_generator.SetTagFilter(tagCloud.SelectedTags);
-			_pageFile = _generator.WriteHtml();
-			webBrowser.Navigate(_pageFile);
+			string pageFile = _generator.WriteHtml();
+			webBrowser.Navigate(pageFile);
 		}
 
 		private void TagCloudTagSelected(string tag, bool isSelected)

@@ -113,8 +113,8 @@ namespace Neurotec.SampleExplorer
 		}
 
 		/// <summary>
-		/// Deletes the registered pages and thumbnails, then the style sheet and the images; call it
-		/// only once no more pages will be written, since every page links to them.
+		/// Deletes the registered pages and thumbnails, then the style sheet; call it only once no
+		/// more pages will be written, since every page links to that style sheet.
 		/// </summary>
 		public void RemoveStaticFiles()
 		{
@@ -125,12 +125,6 @@ namespace Neurotec.SampleExplorer
 			_temporaryFiles.Clear();
 
 			SafeDelete(_cssFileName);
-			foreach (var file in _staticImageFiles)
-			{
-				// Also the empty file GetTempFileName made for the name without .gif.
-				SafeDelete(file);
-				SafeDelete(Path.ChangeExtension(file, null));
-			}
 		}
 
 		#region Nested type: FilterResult

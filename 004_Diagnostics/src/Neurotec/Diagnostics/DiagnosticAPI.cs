@@ -384,8 +384,13 @@ namespace Neurotec.Diagnostics
             // the component is reported as not installed.
             // A registry that cannot open the key (Mono throws for this path) counts as absent.
             RegistryKey fpSmCmpKey = null;
-            try { fpSmCmpKey = Registry.ClassesRoot.OpenSubKey("\\TypeLib\\{24E40465-FFA5-48A1-8D4D-89B660B89C44}\\1.0\\0\\win32"); }
-            catch { }
+            try
+            {
+                fpSmCmpKey = Registry.ClassesRoot.OpenSubKey("\\TypeLib\\{24E40465-FFA5-48A1-8D4D-89B660B89C44}\\1.0\\0\\win32");
+            }
+            catch
+            {
+            }
             // reads registry path string
             if (fpSmCmpKey != null)
             {
