@@ -53,15 +53,16 @@ namespace Neurotec.Tests.Cluster
 			WizardPage[] all = new WizardPage[pages.Length + 1];
 			pages.CopyTo(all, 0);
 			all[pages.Length] = result;
+			TextBox resultBox = PageRun.Field<TextBox>(result, "tbResult");
 			string text = null;
 			PageRun.Run((run, wizard) =>
 			{
-				PageRun.WaitFor(() => result.Visible && PageRun.Field<TextBox>(result, "tbResult").Text != "");
+				PageRun.WaitFor(() => result.Visible && resultBox.Text != "");
 				if (PageRun.Field<Button>(result, "btnEnroll").Visible)
 				{
 					PageRun.Click(result, "btnEnroll");
 				}
-				text = PageRun.Field<TextBox>(result, "tbResult").Text;
+				text = resultBox.Text;
 			}, all);
 			return text;
 		}

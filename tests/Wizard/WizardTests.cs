@@ -34,7 +34,6 @@ namespace Neurotec.Tests.Wizard
 			MatchingSettings.Default.Reload();
 			WizardData.ClearNewTemplates();
 			WizardData.ClearData();
-			WizardData.CheckForDuplicatesBeforeEnrollment = false;
 		}
 
 		public void Dispose()
