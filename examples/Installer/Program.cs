@@ -18,7 +18,7 @@ class Program
 			{
 				case "RegisterService": NInstaller.RegisterService(a1, a2, a3); break;
 				case "UnregisterService": NInstaller.UnregisterService(a1); break;
-				case "ServiceExists": NInstaller.ServiceExists(a1); break;
+				case "ServiceExists": result = NInstaller.ServiceExists(a1).ToString(); break;
 				case "TestTrialServer": NInstaller.TestTrialServer(); break;
 				case "GenerateId": result = a2 == null ? NInstaller.GenerateId(a1) : NInstaller.GenerateId(a2, a1); break;
 				case "ActivateOnline": result = NInstaller.ActivateOnline(a1); break;

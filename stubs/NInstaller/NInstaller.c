@@ -6,7 +6,8 @@
  * UTF-8 (char *). Strings out: malloc'd NUL-terminated UTF-8, read by Neurotec.NCore.GetString and
  * released by Neurotec.NCore.Free through NFree below (same library, same allocator). An out
  * string is set to NULL first and stays NULL on failure.
- * Results: 0 succeeds; negative codes fail (their names are in stubs/Neurotec/NCore.cs).
+ * Results: 0 succeeds; negative codes fail (their names are in stubs/Neurotec/NCore.cs);
+ * NServiceExists answers 1 when the service is there, 0 when it is not.
  * Services: one line "name\tpath\tdescription" each, in the file named by the environment variable
  * NINSTALLER_SERVICES, else $HOME/.ninstaller-services.
  * NGenerateId: a 64-bit FNV-1a hash of the serial number and this machine's id (/etc/machine-id,
@@ -113,7 +114,7 @@ int NUnregisterService(const char * name)
 int NServiceExists(const char * name)
 {
 	if (!name) return N_E_ARGUMENT_NULL;
-	return FindService(name, NULL) ? N_OK : N_E_NOT_FOUND;
+	return FindService(name, NULL);
 }
 
 /* Functions */

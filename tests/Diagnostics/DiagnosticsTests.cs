@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Neurotec.Tests.Diagnostics
 {
-	// GetRegisteredComponents changes the process working directory: each test puts it back.
+	// Some tests change the process working directory: each test puts it back.
 	public class DiagnosticsTests : IDisposable
 	{
 		private readonly string startDir = Directory.GetCurrentDirectory();
@@ -21,6 +21,7 @@ namespace Neurotec.Tests.Diagnostics
 		{
 			Directory.SetCurrentDirectory(startDir);
 			Directory.Delete(folder, true);
+			if (Directory.Exists(folder + "\\cluster_node")) Directory.Delete(folder + "\\cluster_node");
 		}
 
 		[Fact]
@@ -54,12 +55,33 @@ namespace Neurotec.Tests.Diagnostics
 		[Fact]
 		public void ExtendedMatcherReportsMissingClusterNodeFolderAndKeepsDirectory()
 		{
+			string callerDir = Directory.GetCurrentDirectory();
 			string plain = DiagnosticsAPI.GetRegisteredComponents(DiagnosticAPIProductId.MegaMatcher, folder);
 			string extended = DiagnosticsAPI.GetRegisteredComponents(DiagnosticAPIProductId.MegaMatcher_Extended, folder);
 			Assert.Contains("\nClient and Server:\n", plain);
 			Assert.DoesNotContain("Cluster node:", plain);
 			Assert.StartsWith(plain + "\nCluster node:\nCant retrieve data. ", extended);
-			Assert.Equal(folder, Directory.GetCurrentDirectory());
+			Assert.Equal(callerDir, Directory.GetCurrentDirectory());
+		}
+
+		[Fact]
+		public void ClusterNodeSectionLooksInTheSubfolder()
+		{
+			// the code joins the subfolder with a backslash: on Linux that names this sibling folder
+			Directory.CreateDirectory(folder + "\\cluster_node");
+			string report = DiagnosticsAPI.GetRegisteredComponents(DiagnosticAPIProductId.MegaMatcher_Extended, folder);
+			string node = report.Substring(report.IndexOf("\nCluster node:\n"));
+			Assert.StartsWith("\nCluster node:\nNeurotec.NCore: ", node);
+			Assert.DoesNotContain("Neurotec: Ver", node);
+		}
+
+		[Fact]
+		public void RuntimeOfNewerBuildWithShorterRevisionIsDetected()
+		{
+			Directory.SetCurrentDirectory(folder);
+			// the folder the code lists; under Mono SystemDirectory is empty, so it lies in the current directory
+			Directory.CreateDirectory(Path.Combine(Environment.SystemDirectory + "\\..\\WinSxS", "x86_Microsoft.VC80.CRT_1fc8b3b9a1e18e3b_8.0.50727.4053_x-ww_e6967989"));
+			Assert.Equal("Installed runtimes: \nx86_Microsoft.VC80.CRT_1fc8b3b9a1e18e3b_8.0.50727.4053_x-ww_e6967989\n", DiagnosticsAPI.GetInstalledRuntimesInfo());
 		}
 
 		[Fact]

@@ -24,9 +24,10 @@ namespace Neurotec.Tests.Installer
 		public void RegisteredServiceExistsUntilUnregistered()
 		{
 			NInstaller.RegisterService("demo", "/usr/bin/demo", "Demo service");
-			NInstaller.ServiceExists("demo");
+			Assert.True(NInstaller.ServiceExists("demo"));
 			NInstaller.UnregisterService("demo");
-			Exception e = Assert.Throws<Exception>(() => NInstaller.ServiceExists("demo"));
+			Assert.False(NInstaller.ServiceExists("demo"));
+			Exception e = Assert.Throws<Exception>(() => NInstaller.UnregisterService("demo"));
 			Assert.Contains("-5 (N_E_NOT_FOUND)", e.Message);
 		}
 

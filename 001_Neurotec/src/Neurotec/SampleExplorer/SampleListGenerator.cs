@@ -113,8 +113,9 @@ namespace Neurotec.SampleExplorer
 		}
 
 		/// <summary>
-		/// Deletes the registered pages and thumbnails, then the style sheet; call it only once no
-		/// more pages will be written, since every page links to that style sheet.
+		/// Deletes the registered pages and thumbnails, then the style sheet and the images with the
+		/// empty files whose names they extend; call it only once no more pages will be written,
+		/// since every page links to that style sheet.
 		/// </summary>
 		public void RemoveStaticFiles()
 		{
@@ -125,6 +126,12 @@ namespace Neurotec.SampleExplorer
 			_temporaryFiles.Clear();
 
 			SafeDelete(_cssFileName);
+			foreach (string file in _staticImageFiles)
+			{
+				SafeDelete(file);
+				SafeDelete(Path.ChangeExtension(file, null));
+			}
+			_staticImageFiles.Clear();
 		}
 
 		#region Nested type: FilterResult

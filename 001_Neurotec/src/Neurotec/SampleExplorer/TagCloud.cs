@@ -108,6 +108,7 @@ namespace Neurotec.SampleExplorer
 
 		public void RemoveTag(string tag)
 		{
+			if (_hoveredTag != null && _hoveredTag.Name == tag) _hoveredTag = null;
 			_tagCounts.Remove(tag);
 			LayoutTags();
 		}
@@ -151,6 +152,7 @@ namespace Neurotec.SampleExplorer
 
 						gr.DrawString(tag.Name, font, b,
 						              new PointF(tag.Bounds.X, tag.Bounds.Y));
+						if (tag == _hoveredTag) font.Dispose();
 					}
 				}
 			}
@@ -346,6 +348,10 @@ namespace Neurotec.SampleExplorer
 			if (disposing && (components != null))
 			{
 				components.Dispose();
+			}
+			if (disposing)
+			{
+				foreach (Font font in _tagFonts) font.Dispose();
 			}
 			base.Dispose(disposing);
 		}

@@ -49,9 +49,11 @@ namespace Neurotec.Installer
 		[DllImport(DllName, CharSet = CharSet.Auto)]
 		private static extern int NServiceExists(string name);
 
-		public static void ServiceExists(string name)
+		public static bool ServiceExists(string name)
 		{
-			NResult.Check(NServiceExists(name));
+			int result = NServiceExists(name);
+			NResult.Check(result);
+			return result != 0;
 		}
 
 		#endregion

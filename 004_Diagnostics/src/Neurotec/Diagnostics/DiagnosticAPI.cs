@@ -71,6 +71,8 @@ namespace Neurotec.Diagnostics
 		public static string GetRegisteredComponents(DiagnosticAPIProductId id, string folder)
         {
             string contents = "";
+            // The caller's working directory, given back when the report is done.
+            string callerDir = Directory.GetCurrentDirectory();
             // The field is static, so it stays set after this call returns and later lookups reuse
             // it.
             componentDir = folder;
@@ -158,6 +160,8 @@ namespace Neurotec.Diagnostics
                         // If the subfolder does not exist, SetCurrentDirectory throws, the catch
                         // adds one error line, and the cluster lines are skipped.
                         Directory.SetCurrentDirectory(prevDir + "\\cluster_node");
+                        // Each lookup changes to componentDir first, so it must name the subfolder.
+                        componentDir = Directory.GetCurrentDirectory();
                         contents += tryAddCompInfo("Neurotec.NCore", "Neurotec.dll")
                                     + tryAddCompInfo("Neurotec.Biometrics.NMatcher")
                                     + tryAddCompInfo("Neurotec.Biometrics.NTemplate");
@@ -171,6 +175,7 @@ namespace Neurotec.Diagnostics
                 // or was skipped.
                 Directory.SetCurrentDirectory(prevDir);
             }
+            Directory.SetCurrentDirectory(callerDir);
             return contents ;	        
         }
 		/**
@@ -380,8 +385,8 @@ namespace Neurotec.Diagnostics
         public static string GetComLibsAndFPSmmContents(string folder)
         {
             string result = "FPScannerManCom: ";
-            // Opens a type library registration under HKEY_CLASSES_ROOT. When the key is absent,
-            // the component is reported as not installed.
+            // Opens a type library registration under HKEY_CLASSES_ROOT. When the key or its
+            // default value is absent, the component is reported as not installed.
             // A registry that cannot open the key (Mono throws for this path) counts as absent.
             RegistryKey fpSmCmpKey = null;
             try
@@ -392,7 +397,7 @@ namespace Neurotec.Diagnostics
             {
             }
             // reads registry path string
-            if (fpSmCmpKey != null)
+            if (fpSmCmpKey != null && fpSmCmpKey.GetValue("") != null)
             {
                 // The key's default value holds the registered file path. FPScannerMan.dll is
                 // always looked for in that file's folder, whatever folder is passed.
@@ -620,9 +625,9 @@ namespace Neurotec.Diagnostics
                 startIndex = str.IndexOf('_', startIndex + 1);
                 int endeIndex = str.IndexOf('_', startIndex + 1);
                 string version = str.Substring(startIndex + 1, endeIndex - (startIndex + 1));
-                // The version field and runtimeVersion are compared as strings with CompareTo, so
-                // the test follows text order.
-                if (version.CompareTo(runtimeVersion) >= 0) return true;
+                // The version field and runtimeVersion are compared part by part as numbers; a
+                // field that is no version makes Version throw, and the catch returns false.
+                if (new Version(version).CompareTo(new Version(runtimeVersion)) >= 0) return true;
                 return false;
             }
             catch { return false; }
