@@ -291,12 +291,14 @@ namespace Neurotec.Samples
 
 				ClientPacketReceived result;
 				ClusterStatusCode statusCode = conn.SendReceivePacket(packet, out result);
+				packet.DestroyPacket();
 				if (statusCode != ClusterStatusCode.Ok)
 				{
 					throw new Exception(String.Format("Error while communicating with server." + System.Environment.NewLine + 	"Result: {0}", statusCode));
 				}
 				int _taskId;
 				statusCode = result.GetTaskID(out _taskId);
+				result.DestroyPacket();
 				if (statusCode == ClusterStatusCode.Ok)
 				{
 					if (_taskId != -1)
@@ -392,7 +394,7 @@ namespace Neurotec.Samples
 					}
 					else if (progress != 100)
 					{
-						OnIdentificationprogressChanged(progress, 0);
+						OnIdentificationprogressChanged(progress, templatesFound);
 						Thread.Sleep(100);
 					}
 					retries++;
@@ -413,10 +415,10 @@ namespace Neurotec.Samples
 				clusterStatusCode = resultRequestPacket.GetResultsErrorString(out errorString);
 				if ((clusterStatusCode == ClusterStatusCode.Ok) && (errorString != ""))
 				{
+					resultRequestPacket.DestroyPacket();
 					throw new Exception(errorString);
 				}
 				clusterStatusCode = resultRequestPacket.GetResults(out matchingTask.results);
-				CheckClusterStatusCode(clusterStatusCode);
 				resultRequestPacket.DestroyPacket();
 				CheckClusterStatusCode(clusterStatusCode);
 				ClientPacket deleteRequest = ClientPacket.CreateResultDelete(matchingTask.taskId);
@@ -488,6 +490,7 @@ namespace Neurotec.Samples
 			if (result != null)
 			{
 				ClusterStatusCode statusCode = result.GetNodesInfo(out nodes);
+				result.DestroyPacket();
 				CheckClusterStatusCode(statusCode);
 
 				foreach (NodeInfo node in nodes)
@@ -496,6 +499,7 @@ namespace Neurotec.Samples
 				}
 			}
 
+			packet.DestroyPacket();
 			return idsOfRunningNodes.ToArray();
 		}
 
@@ -523,6 +527,8 @@ namespace Neurotec.Samples
 			AdminPacketReceived result = SendReceivePacket(_serverConnection, packet);
 			ClusterServerStatus status;
 			ClusterStatusCode statusCode = result.GetServerInfo(out status);
+			result.DestroyPacket();
+			packet.DestroyPacket();
 			CheckClusterStatusCode(statusCode);
 			return status;
 		}
@@ -532,6 +538,8 @@ namespace Neurotec.Samples
 			AdminPacketReceived result = SendReceivePacket(_serverConnection, packet);
 			NodeInfo[] nodes;
 			ClusterStatusCode statusCode = result.GetNodesInfo(out nodes);
+			result.DestroyPacket();
+			packet.DestroyPacket();
 			CheckClusterStatusCode(statusCode);
 			return nodes;
 		}
@@ -541,6 +549,8 @@ namespace Neurotec.Samples
 			AdminPacketReceived result = SendReceivePacket(_serverConnection, packet);
 			int[] cachedTaskIDs;
 			ClusterStatusCode statusCode = result.GetResults(out cachedTaskIDs);
+			result.DestroyPacket();
+			packet.DestroyPacket();
 			CheckClusterStatusCode(statusCode);
 			return cachedTaskIDs;
 		}
@@ -550,6 +560,8 @@ namespace Neurotec.Samples
 			AdminPacketReceived result = SendReceivePacket(_serverConnection, packet);
 			TaskInfo[] tasks;
 			ClusterStatusCode statusCode = result.GetTasksInfo(out tasks);
+			result.DestroyPacket();
+			packet.DestroyPacket();
 			CheckClusterStatusCode(statusCode);
 			return tasks;
 		}
@@ -559,6 +571,8 @@ namespace Neurotec.Samples
 			AdminPacketReceived result = SendReceivePacket(_serverConnection, packet);
 			TaskShortInfo[] tasks;
 			ClusterStatusCode statusCode = result.GetTasksShortInfo(out tasks);
+			result.DestroyPacket();
+			packet.DestroyPacket();
 			CheckClusterStatusCode(statusCode);
 			return tasks;
 		}
@@ -777,6 +791,7 @@ namespace Neurotec.Samples
 			}
 			finally
 			{
+				packet.DestroyPacket();
 				if (comm != null)
 				{
 					comm.Close();

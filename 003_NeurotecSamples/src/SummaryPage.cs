@@ -325,6 +325,10 @@ namespace Neurotec.Samples
 					{
 						btnFingerEditor.Enabled = true;
 					}
+					else
+					{
+						btnFingerEditor.Enabled = false;
+					}
 				}
 				else
 				{

@@ -126,7 +126,6 @@ namespace Neurotec.Samples
 			Wizard_FormClosing(this, args);
 			if (args.Cancel)
 				return;
-			OnWizardAction(WizardAction.Cancel);
 			this.DialogResult = DialogResult.Cancel;
 		}
 
@@ -261,7 +260,7 @@ namespace Neurotec.Samples
 			page._wizard = this;
 			page.Visible = false;
 			_pages.Insert(index, page);
-			if (index < _currentPage)
+			if (index <= _currentPage)
 				_currentPage++;
 			UpdatePageList();
 		}

@@ -31,7 +31,7 @@ namespace Neurotec.Samples
 			{
 				Wrapper<wrapperType> wrapper = obj as Wrapper<wrapperType>;
 
-				return wrapper._value.Equals(_value);
+				return Equals(wrapper._value, _value);
 			}
 			if (obj != null)
 			{
@@ -45,7 +45,7 @@ namespace Neurotec.Samples
 
 		public override int GetHashCode()
 		{
-			return _value.GetHashCode();
+			return _value == null ? 0 : _value.GetHashCode();
 		}
 	}
 }

@@ -139,6 +139,11 @@ namespace Neurotec.Tests.Cluster
 				Settings settings = Settings.Default;
 				settings.MatchingThreshold = 48;
 
+				// a search the server refuses, then one it runs: the second one's results are shown
+				string query = settings.Query;
+				settings.Query = "SELECT no_such_column FROM node_tbl";
+				Assert.Contains("Cluster refused task.", Identify(0));
+				settings.Query = query;
 				string text = Identify(0);
 				Assert.Contains("State: Finished", text);
 				foreach (string id in new[] { "a", "a2", "a3" }) Assert.Contains("Matched with id=" + id + Environment.NewLine, text);

@@ -195,30 +195,35 @@ namespace Neurotec.Tests.Pages
 				Assert.Equal("Start capturing", capture.Text);
 				Assert.Equal(0, List(page).RecordCount);
 
-				SelectScenario(page, "PlainFinger");
+				SelectScenario(page, "RolledFinger");
 				capture.PerformClick();
 				File.Move(Image(TestImages.Fingerprint(4), "4.png"), Path.Combine(scans, "4.png"));
 				PageRun.WaitFor(() => capture.Text == "Start capturing");
 				Assert.Equal(NFPosition.Unknown, List(page).Records[0].Template.Position);
+				Assert.Equal(NFImpressionType.LiveScanRolled, List(page).Records[0].Template.ImpressionType);
 			}, page);
 		}
 
 		// Slaps are offered only with the finger segmentation licence, which the stand-in refuses: the page's own
 		// extraction is handed a slap image directly.
+		private void AddSlap(AddFingerprintsPage page, NFPosition position, params NFPosition[] missing)
+		{
+			Type contextType = typeof(AddFingerprintsPage).GetNestedType("ExtractTaskContext", BindingFlags.NonPublic);
+			object context = Activator.CreateInstance(contextType);
+			contextType.GetProperty("Image").SetValue(context, Utilities.ConvertImage(NImage.FromFile(Image(TestImages.Slap(10), "slap.png"))), null);
+			contextType.GetProperty("Position").SetValue(context, position, null);
+			contextType.GetProperty("MissingPositions").SetValue(context, missing, null);
+			PageRun.Call(page, "ExtractDoWork", null, new System.ComponentModel.DoWorkEventArgs(context));
+			List(page).AddFingerRecord((FingerRecord)PageRun.Call(page, "SetRecordFromContext", context));
+		}
+
 		[Fact]
 		public void SlapImageIsCutIntoFingersThatAreListedRemovedAndPutIntoTheTemplate()
 		{
-			string slap = Image(TestImages.Slap(10), "slap.png");
 			AddFingerprintsPage page = new AddFingerprintsPage();
 			PageRun.Run((r, wizard) =>
 			{
-				Type contextType = typeof(AddFingerprintsPage).GetNestedType("ExtractTaskContext", BindingFlags.NonPublic);
-				object context = Activator.CreateInstance(contextType);
-				contextType.GetProperty("Image").SetValue(context, Utilities.ConvertImage(NImage.FromFile(slap)), null);
-				contextType.GetProperty("Position").SetValue(context, NFPosition.PlainLeftFourFingers, null);
-				PageRun.Call(page, "ExtractDoWork", null, new System.ComponentModel.DoWorkEventArgs(context));
-				FingerRecord record = (FingerRecord)PageRun.Call(page, "SetRecordFromContext", context);
-				List(page).AddFingerRecord(record);
+				AddSlap(page, NFPosition.PlainLeftFourFingers);
 				TreeView tree = PageRun.Field<TreeView>(List(page), "treeView");
 				Assert.Equal(4, tree.Nodes[0].Nodes.Count);
 				tree.SelectedNode = tree.Nodes[0].Nodes[0];
@@ -228,6 +233,21 @@ namespace Neurotec.Tests.Pages
 				Assert.Equal(new[] { NFPosition.LeftRingFinger, NFPosition.LeftMiddleFinger, NFPosition.LeftIndexFinger },
 					WizardData.NewFingers.ConvertAll(f => f.Template.Position).ToArray());
 			}, page, new ResultPage());
+		}
+
+		[Fact]
+		public void RemovingTheOnlyFingerOfTheOnlySlapEmptiesTheListAndDisablesRemove()
+		{
+			AddFingerprintsPage page = new AddFingerprintsPage();
+			PageRun.Run((r, wizard) =>
+			{
+				AddSlap(page, NFPosition.PlainThumbs, NFPosition.RightThumb);
+				TreeView tree = PageRun.Field<TreeView>(List(page), "treeView");
+				tree.SelectedNode = tree.Nodes[0].Nodes[0];
+				PageRun.Click(List(page), "btnRemove");
+				Assert.Equal(0, tree.Nodes.Count);
+				Assert.False(PageRun.Field<Button>(List(page), "btnRemove").Enabled);
+			}, page);
 		}
 	}
 }

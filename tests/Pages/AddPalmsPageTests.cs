@@ -1,8 +1,10 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using Neurotec.Biometrics;
 using Neurotec.Biometrics.Gui;
+using Neurotec.Devices;
 using Neurotec.Samples;
 using Neurotec.Samples.Fingers;
 using Neurotec.Samples.Palms;
@@ -80,8 +82,20 @@ namespace Neurotec.Tests.Pages
 				PageRun.Field<RadioButton>(page, "rbScanner").Checked = true;
 				PageRun.Field<ComboBox>(page, "cbScanners").SelectedIndex = 0;
 				right.SelectedIndex = 0;
-				capture.PerformClick();
-				PageRun.WaitFor(() => list.RecordCount == 2 && capture.Text == "Start capturing");
+				// the scanner's preview comes on the capture thread: the page must not touch its controls there
+				Control.CheckForIllegalCrossThreadCalls = true;
+				try
+				{
+					capture.PerformClick();
+					PageRun.WaitFor(() => list.RecordCount == 2 && capture.Text == "Start capturing");
+				}
+				finally
+				{
+					Control.CheckForIllegalCrossThreadCalls = false;
+				}
+				Assert.Single(r.Messages);
+				NFScanner scanner = (NFScanner)PageRun.Field<ComboBox>(page, "cbScanners").SelectedItem;
+				Assert.Null(typeof(NFScanner).GetField("Preview", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(scanner));
 				Assert.Equal(Position(right), list.Records[1].Template.Position);
 				Assert.Equal(NFImpressionType.LiveScanPalm, list.Records[1].Template.ImpressionType);
 

@@ -1,4 +1,7 @@
+using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Windows.Forms;
 using Neurotec.Biometrics;
 using Neurotec.Samples.Fingers;
@@ -54,6 +57,44 @@ namespace Neurotec.Tests.Pages
 				NFPosition.RightLittleFinger, NFPosition.RightIndexFinger, NFPosition.RightThumb })
 			{
 				Assert.Contains(finger, positions);
+			}
+		}
+
+		[Fact]
+		public void OutlineOfConsecutiveLinesEnclosesItsInside()
+		{
+			Type handType = typeof(FingerSelector).GetNestedType("HandComponent", System.Reflection.BindingFlags.NonPublic);
+			using (Control hand = (Control)Activator.CreateInstance(handType))
+			{
+				hand.ClientSize = new Size(293, 280);
+				PageRun.Call(hand, "SetXml", "<svg xmlns:inkscape=\"http://www.inkscape.org/namespaces/inkscape\"><g inkscape:label=\"Thumb\">"
+					+ "<path d=\"M 10,10 L 110,10 L 110,110 L 10,110 Z\" style=\"fill:#ffffff\" /></g></svg>", false);
+				IList hit = (IList)handType.GetMethod("HitTest", new[] { typeof(Point) }).Invoke(hand, new object[] { new Point(30, 90) });
+				Assert.Equal("Thumb", hit.Count == 1 ? hit[0].ToString() : null);
+			}
+		}
+
+		[Fact]
+		public void PalmsOfTheHandThatIsNotAllowedIgnoreTheMouse()
+		{
+			using (Form form = new Form())
+			{
+				FingerSelector selector = new FingerSelector();
+				selector.Dock = DockStyle.Fill;
+				form.ClientSize = new Size(400, 200);
+				form.Controls.Add(selector);
+				form.Show();
+				selector.Mode = SelectorCtrlMode.Palms;
+				selector.SetAllowedPalmPositions(new[] { NFPosition.RightFullPalm, NFPosition.RightUpperPalm });
+				Application.DoEvents();
+				Control hand = PageRun.Field<Control>(selector, "leftHand");
+				for (int y = 0; y < hand.Height; y += 5)
+					for (int x = 0; x < hand.Width; x += 5)
+					{
+						PageRun.Call(selector, "HandComponent_MouseMove", hand, new MouseEventArgs(MouseButtons.None, 0, x, y, 0));
+						PageRun.Call(selector, "HandComponent_MouseDown", hand, new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+					}
+				Assert.Empty(selector.SelectedPositions);
 			}
 		}
 	}

@@ -342,6 +342,10 @@ namespace Neurotec.Tests.Wizard
 			Start(WizardScenario.Enroll);
 			WizardData.Fingers.Add(Finger(1));
 			WizardData.Palms.Add(new Neurotec.Samples.Palms.PalmRecord(Finger(2).Template, null, null));
+			NleDetectionDetails details;
+			NleExtractionStatus status;
+			using (NImage face = NImage.FromFile(Neurotec.Tests.Faces.AddFacesPageTests.DrawFace(_folder, "face.png", 0)))
+				WizardData.Faces.Add(new Neurotec.Samples.Faces.FaceRecord(new NLExtractor().Extract(face.ToGrayscale(), out details, out status), null, null));
 			byte[] saved = WizardData.GetTemplateFromRecords().Save().ToByteArray();
 			WizardData.ClearData();
 
@@ -349,11 +353,25 @@ namespace Neurotec.Tests.Wizard
 			Load(new NTemplate(saved));
 			WizardData.ClearNewTemplates();
 			Assert.Empty(WizardData.Palms);
+			Assert.Empty(WizardData.Faces);
 
 			LoadAndGoToSummary(new NTemplate(saved));
 			Assert.Single(WizardData.Fingers);
 			Assert.Single(WizardData.Palms);
-			Assert.Equal(2, Find<ListView>(_wizard, "listView").Items.Count);
+			Assert.Single(WizardData.Faces);
+			Assert.Equal(3, Find<ListView>(_wizard, "listView").Items.Count);
+		}
+
+		[Fact]
+		public void PageInsertedAtTheCurrentPlaceComesBeforeTheCurrentPage()
+		{
+			WizardPage first = new WizardPage(), current = new WizardPage(), inserted = new WizardPage();
+			_wizard = new WizardForm(first, current, new WizardPage());
+			_wizard.ShowPage(1, false);
+			_wizard.InsertPage(1, inserted);
+			Assert.Same(current, _wizard.GetCurrentPage());
+			_wizard.ShowPrev();
+			Assert.Same(inserted, _wizard.GetCurrentPage());
 		}
 
 		[Fact]

@@ -1160,7 +1160,7 @@ namespace Neurotec.Samples.Fingers
             }
             catch (Exception exc)
             {
-                throw new SampleException(string.Format("Failed to locate segments.", exc));
+                throw new SampleException("Failed to locate segments.", exc);
             }
 
             foreach (NFSegment seg in segments)
@@ -1297,9 +1297,12 @@ namespace Neurotec.Samples.Fingers
                 {
                     labelFinger2.Text = string.Format("{0}: {1}", objects[1].Position, (objects[1]).Status);
                 }
-                if (objects.Count == 4)
+                if (objects.Count >= 3)
                 {
                     labelFinger3.Text = string.Format("{0}: {1}", objects[2].Position, (objects[2]).Status);
+                }
+                if (objects.Count == 4)
+                {
                     labelFinger4.Text = string.Format("{0}: {1}", objects[3].Position, (objects[3]).Status);
                 }
             }
@@ -1410,6 +1413,7 @@ namespace Neurotec.Samples.Fingers
 
                 NImage image = NImage.FromFile(openFileDialog.FileName);
                 NGrayscaleImage img = Utilities.ConvertImage(image);
+                if (this.pbImage.Image != null) this.pbImage.Image.Dispose();
                 SetPreviewMode();
                 this.pbImage.Image = image.ToBitmap();
                 ExtractTaskContext context = new ExtractTaskContext();
@@ -1417,6 +1421,7 @@ namespace Neurotec.Samples.Fingers
                 context.Impression = GetSelectedImpression();
                 if (!IsFlagsSet(_currentScenario, Scenario.UnknownFingers))
                 {
+                    image.Dispose();
                     context.Position = finger.Position;
                     context.MissingPositions = finger.MissingPositions;
                     Exception taskError = LongTaskForm.RunLongTask("Extracting", ExtractDoWork, context).Error;

@@ -48,7 +48,10 @@ namespace Neurotec.Samples.Fingers
                 if (parentRecord.SegmentedFingers.Count == 0)
                 {
                     this.treeView.Nodes.Remove(selectedNode.Parent);
+                    // The removed finger was selected: nothing is now, which disables the remove button.
+                    this.treeView.SelectedNode = null;
                     this.treeView.Invalidate();
+                    this.treeView_AfterSelect(this, new TreeViewEventArgs(selectedNode, TreeViewAction.Unknown));
                     return;
                 }
                 // With one finger left, the parent turns into that plain record. For example, with
@@ -229,6 +232,8 @@ namespace Neurotec.Samples.Fingers
             this.treeView.Nodes.Clear();
             this.treeView.SelectedNode = null;
             this.btnRemove.Enabled = false;
+            if (this._selectedRecordChanged != null)
+                this._selectedRecordChanged(this, EventArgs.Empty);
         }
 
         /// <summary>

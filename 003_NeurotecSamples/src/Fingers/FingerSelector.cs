@@ -210,6 +210,7 @@ namespace Neurotec.Samples.Fingers
 										pnt = ToAbsolute(curview, pnt);
 									}
 									gp.AddLine(curview, pnt);
+									curview = pnt;
 								}
 								else if (cmd[pos] == "z" || cmd[pos] == "Z")
 								{
@@ -765,7 +766,10 @@ namespace Neurotec.Samples.Fingers
 						g.DrawPath(p, _gp);
 						if (Fill)
 						{
-							g.FillPath(new SolidBrush(FillColor), _gp);
+							using (Brush brush = new SolidBrush(FillColor))
+							{
+								g.FillPath(brush, _gp);
+							}
 						}
 					}
 				}
@@ -2168,7 +2172,7 @@ namespace Neurotec.Samples.Fingers
                 {
                     hit.Highlight = false;
                 }
-                if (hit.Owner == _fingers)
+                if (hit != null && hit.Owner == _fingers)
                 {
                     Finger slap = GetSlapItem(hit.Position);
                     if (slap.Highlight)
@@ -2352,7 +2356,7 @@ namespace Neurotec.Samples.Fingers
                         else
                         {
                             ClearPalms();
-                            fr.Selected = !fr.Selected;
+                            if (fr != null) fr.Selected = !fr.Selected;
                         }
                         return;
                     }

@@ -317,7 +317,10 @@ namespace Neurotec.Samples.Irises
 									}
 									ExtractTaskContext ctx = new ExtractTaskContext();
 									ctx.IrisView = GetViewByPosition(unscanned, attr.Position);
-									ctx.Image = bothImage.Crop((uint)attr.BoundingRect.Left, (uint)attr.BoundingRect.Top, (uint)attr.BoundingRect.Width, (uint)attr.BoundingRect.Height).ToGrayscale();
+									using (NImage cropped = bothImage.Crop((uint)attr.BoundingRect.Left, (uint)attr.BoundingRect.Top, (uint)attr.BoundingRect.Width, (uint)attr.BoundingRect.Height))
+									{
+										ctx.Image = cropped.ToGrayscale();
+									}
 									ctx.Position = attr.Position;
 									capturedIrises.Add(ctx);
 								}
@@ -332,6 +335,10 @@ namespace Neurotec.Samples.Irises
 					SetIrisAsActive(null);
 					Utilities.ShowError(exc);
 					return;
+				}
+				finally
+				{
+					if (bothImage != null) bothImage.Dispose();
 				}
 			}
 			else
@@ -400,6 +407,7 @@ namespace Neurotec.Samples.Irises
 
 		private void bwCapture_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
+			if (e.Error != null) Utilities.ShowError(e.Error);
 			FinishCapturing();
 		}
 		#endregion
@@ -416,6 +424,7 @@ namespace Neurotec.Samples.Irises
 					{
 						NImage img = NImage.FromFile(openFileDialog.FileName);
 						ctx.Image = Utilities.ConvertImage(img);
+						img.Dispose();
 						ctx.Position = current.Position;
 						Exception taskError = Extract(ctx).Error;
 						if (taskError != null) throw taskError;

@@ -115,6 +115,7 @@ namespace Neurotec.Samples.Irises
 			set
 			{
 				_record = value;
+				if (neView.Image != null) neView.Image.Dispose();
 				if (value != null)
 				{
 					neView.BackgroundImage = null;

@@ -60,6 +60,7 @@ namespace Neurotec.Samples.Matching
                 }
                 catch (Exception ex)
                 {
+                    LocalMatcher.Instance.IdentificationProgressChanged -= IdentificationProgressChanged;
                     WizardData.ErrorMessage = ex.Message;
                 }
                 finally
@@ -149,6 +150,7 @@ namespace Neurotec.Samples.Matching
                 }
                 catch (Exception ex)
                 {
+                    ClusterClient.Instance.IdentificationProgressChanged -= IdentificationProgressChanged;
                     WizardData.ErrorMessage = ex.Message;
                 }
                 finally

@@ -332,6 +332,11 @@ namespace Neurotec.Samples.Palms
 
 		private void scanner_Preview(object sender, NFScannerPreviewEventArgs e)
 		{
+			if (pbImage.InvokeRequired)
+			{
+				pbImage.BeginInvoke(new EventHandler<NFScannerPreviewEventArgs>(scanner_Preview), sender, e);
+				return;
+			}
 			if (pbImage.Image != null) pbImage.Image.Dispose();
 			pbImage.Image = e.Image.ToBitmap();
 			labelStatus.Text = "Status: " + e.Status.ToString();
@@ -349,6 +354,7 @@ namespace Neurotec.Samples.Palms
 			cbRightHand.Enabled = true;
 			cbLeftHand.Enabled = true;
 			palmList.SelectedIndex = palmList.RecordCount - 1;
+			if (_selectedScanner != null) _selectedScanner.Preview -= new EventHandler<NFScannerPreviewEventArgs>(scanner_Preview);
 		}
 		#endregion
 
