@@ -12,6 +12,19 @@ namespace Neurotec.Tests.Pages
 	// The hand drawing the fingerprints and palms pages choose positions on.
 	public class FingerSelectorTests
 	{
+		// The selector filling a shown form, in the mode.
+		private static FingerSelector Show(Form form, SelectorCtrlMode mode)
+		{
+			FingerSelector selector = new FingerSelector();
+			selector.Dock = DockStyle.Fill;
+			form.ClientSize = new Size(400, 200);
+			form.Controls.Add(selector);
+			form.Show();
+			selector.Mode = mode;
+			Application.DoEvents();
+			return selector;
+		}
+
 		// Right-clicks every few pixels of both hands in the mode; returns the clicked positions (inner fingers of a
 		// slap included) with where the click landed in the selector.
 		private static List<KeyValuePair<NFPosition, int>> ClickAll(SelectorCtrlMode mode, out int width)
@@ -19,13 +32,7 @@ namespace Neurotec.Tests.Pages
 			List<KeyValuePair<NFPosition, int>> clicks = new List<KeyValuePair<NFPosition, int>>();
 			using (Form form = new Form())
 			{
-				FingerSelector selector = new FingerSelector();
-				selector.Dock = DockStyle.Fill;
-				form.ClientSize = new System.Drawing.Size(400, 200);
-				form.Controls.Add(selector);
-				form.Show();
-				selector.Mode = mode;
-				Application.DoEvents();
+				FingerSelector selector = Show(form, mode);
 				width = selector.Width;
 				selector.PositionMouseClick += (sender, e) => clicks.Add(new KeyValuePair<NFPosition, int>(
 					e.InnerFinger != null ? e.InnerFinger.Position : e.Finger.Position, e.MouseEventArgs.X));
@@ -79,14 +86,8 @@ namespace Neurotec.Tests.Pages
 		{
 			using (Form form = new Form())
 			{
-				FingerSelector selector = new FingerSelector();
-				selector.Dock = DockStyle.Fill;
-				form.ClientSize = new Size(400, 200);
-				form.Controls.Add(selector);
-				form.Show();
-				selector.Mode = SelectorCtrlMode.Palms;
+				FingerSelector selector = Show(form, SelectorCtrlMode.Palms);
 				selector.SetAllowedPalmPositions(new[] { NFPosition.RightFullPalm, NFPosition.RightUpperPalm });
-				Application.DoEvents();
 				Control hand = PageRun.Field<Control>(selector, "leftHand");
 				for (int y = 0; y < hand.Height; y += 5)
 					for (int x = 0; x < hand.Width; x += 5)
