@@ -7,13 +7,6 @@
  */
 using System;
 using System.Runtime.InteropServices;
-using System.Diagnostics.CodeAnalysis;
-using System.Resources;
-using System.Runtime.CompilerServices;
-using System.Runtime.ConstrainedExecution;
-using System.Security.Cryptography;
-using System.Security.Permissions;
-using System.Text;
 
 namespace Neurotec.Installer
 {
