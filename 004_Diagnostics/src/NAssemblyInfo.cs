@@ -1,6 +1,3 @@
-using System.Security;
-using System.Security.Permissions;
-
 internal static class NAssemblyInfo
 {
 	public const string TitleBase = "Briradex Diagnostics";

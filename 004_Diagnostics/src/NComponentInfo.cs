@@ -1,10 +1,6 @@
 /*
  * Holds constant strings for company, component name and version; it has no behavior.
  */
-using System;
-using System.Security;
-using System.Security.Permissions;
-
 internal static class NComponentInfo
 {
 	public const string Company = "Briradex";

@@ -90,8 +90,8 @@ namespace Neurotec.Diagnostics
                 tryAddCompInfo("Neurotec.NCore", "Neurotec.dll") +
                 tryAddCompInfo("Neurotec.Images.NImages", "Neurotec.Images.dll");
             // The product blocks are independent ifs, so an extended id can match both its base
-            // block and the block at 89. For example, the extended fingerprint id adds five
-            // fingerprint lines and then the cluster and licensing lines.
+            // block and the cluster and licensing block. For example, the extended fingerprint id
+            // adds five fingerprint lines and then the cluster and licensing lines.
             if ((id == DiagnosticAPIProductId.VeriFinger) || (id == DiagnosticAPIProductId.VeriFinger_Extended))
             {
                 contents += tryAddCompInfo("Neurotec.Biometrics.FPScannerMan")
@@ -128,8 +128,8 @@ namespace Neurotec.Diagnostics
             }
             if ((id == DiagnosticAPIProductId.MegaMatcher) || (id == DiagnosticAPIProductId.MegaMatcher_Extended))
             {
-                // The lookups at 56 have already set the working directory to componentDir, so
-                // prevDir normally holds that folder.
+                // The core and image lookups have already set the working directory to
+                // componentDir, so prevDir normally holds that folder.
                 string prevDir = Directory.GetCurrentDirectory();
                 contents += "\nClient and Server:\n" +
                     tryAddCompInfo("Neurotec.Biometrics.ANTemplate")
@@ -171,8 +171,8 @@ namespace Neurotec.Diagnostics
                         contents += "Cant retrieve data. " + e.Message;
                     }
                 }
-                // Restores the directory saved at 96, whether the cluster_node block ran, failed
-                // or was skipped.
+                // Restores the directory saved in prevDir, whether the cluster_node block ran,
+                // failed or was skipped.
                 Directory.SetCurrentDirectory(prevDir);
             }
             Directory.SetCurrentDirectory(callerDir);
