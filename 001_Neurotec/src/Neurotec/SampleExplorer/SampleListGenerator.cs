@@ -8,7 +8,6 @@
  */
 using System;
 using System.IO;
-using System.Security.AccessControl;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Resources;
