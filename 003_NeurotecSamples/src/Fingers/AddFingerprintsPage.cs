@@ -281,7 +281,7 @@ namespace Neurotec.Samples.Fingers
                 this._nfView = rec.CreateView(this.panelRecordViewInner) as NFView; // finger view
                 if (this._nfView != null)
                 {
-                    ((NFingerView)this._nfView).ShownImage = cbOriginal.Checked ? ShownImage.Original : ShownImage.Result;
+                    this._nfView.ShownImage = cbOriginal.Checked ? ShownImage.Original : ShownImage.Result;
                 }
             }
             this.zoomSlider.Enabled = this._nfView != null;
@@ -313,7 +313,7 @@ namespace Neurotec.Samples.Fingers
             if (_nfView != null)
             {
                 this._nfView.Template = null;
-                ((NFingerView)this._nfView).Image = null;
+                this._nfView.Image = null;
                 this._nfView = null;
                 zoomSlider.Enabled = false;
             }
@@ -1108,7 +1108,7 @@ namespace Neurotec.Samples.Fingers
             if (record != null)
             {
                 filename = record.ToString();
-                if (_nfView == null || ((NFingerView)_nfView).ShownImage == ShownImage.Original)
+                if (_nfView == null || _nfView.ShownImage == ShownImage.Original)
                 {
                     img = record.OriginalImage;
                 }
@@ -1476,8 +1476,7 @@ namespace Neurotec.Samples.Fingers
                 this.pbImage.BeginInvoke(del, status);
                 return;
             }
-            long ticks = 2500;
-            this.toolTipCapturing.Show(status.ToString(), this.pbImage, 0, this.pbImage.Size.Height - 70, (int)ticks);
+            this.toolTipCapturing.Show(status.ToString(), this.pbImage, 0, this.pbImage.Size.Height - 70, 2500);
         }
 
         private void bwCaptureUnknown_DoWork(object sender, DoWorkEventArgs e)
@@ -1648,7 +1647,7 @@ namespace Neurotec.Samples.Fingers
         {
             if (this._nfView == null)
                 return;
-            ((NFingerView)this._nfView).ShownImage = cbOriginal.Checked ? ShownImage.Original : ShownImage.Result;
+            this._nfView.ShownImage = cbOriginal.Checked ? ShownImage.Original : ShownImage.Result;
         }
 
         private bool ShowDuplicateWarnings(Finger finger, ExtractTaskContext context)

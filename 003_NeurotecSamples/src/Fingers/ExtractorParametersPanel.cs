@@ -165,8 +165,7 @@ namespace Neurotec.Samples.Fingers
 		{
 			get
 			{
-				int mmc = Convert.ToInt32(nudMinimalMinutiaCount.Value);
-				return mmc;
+				return Convert.ToInt32(nudMinimalMinutiaCount.Value);
 			}
 			set
 			{

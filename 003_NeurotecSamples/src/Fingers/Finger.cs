@@ -199,8 +199,7 @@ namespace Neurotec.Samples.Fingers
 			{
 				if (_isAmputated)
 				{
-					NFPosition[] pos = new NFPosition[] { _position };
-					return pos;
+					return new NFPosition[] { _position };
 				}
 
 				return null;

@@ -186,7 +186,7 @@ namespace Neurotec.Samples.Fingers
             // right afterwards may not include it yet.
             if (this.treeView.InvokeRequired)
             {
-                AddRecordDel del = (AddRecordDel)(this.AddFingerRecord);
+                AddRecordDel del = new AddRecordDel(this.AddFingerRecord);
                 this.treeView.BeginInvoke(del, record);
             }
             else

@@ -118,14 +118,14 @@ namespace Neurotec.Samples.Fingers
 
 				if (originalSize.Width > width || originalSize.Height > height)
 				{
-					float s1 = width / (float)originalSize.Width;
-					float s2 = height / (float)originalSize.Height;
+					float s1 = width / originalSize.Width;
+					float s2 = height / originalSize.Height;
 					scale = Math.Min(s1, s2);
 				}
 				else if (originalSize.Width < width && originalSize.Height < height)
 				{
-					float s1 = width / (float)originalSize.Width;
-					float s2 = height / (float)originalSize.Height;
+					float s1 = width / originalSize.Width;
+					float s2 = height / originalSize.Height;
 					scale = Math.Min(s1, s2);
 				}
 				else
@@ -1534,7 +1534,7 @@ namespace Neurotec.Samples.Fingers
 				{
 					if (f.Record != null)
 					{
-						res.Add((FingerRecord)f.Record);
+						res.Add(f.Record);
 					}
 				}
 				return res.ToArray();

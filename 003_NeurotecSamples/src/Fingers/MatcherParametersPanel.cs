@@ -89,7 +89,7 @@ namespace Neurotec.Samples.Fingers
 			}
 			set
 			{
-				nudMaxRotation.Value = (decimal)Utilities.MaximalRotationToDegrees(value);
+				nudMaxRotation.Value = Utilities.MaximalRotationToDegrees(value);
 			}
 		}
 
