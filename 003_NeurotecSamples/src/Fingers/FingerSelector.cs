@@ -184,17 +184,17 @@ namespace Neurotec.Samples.Fingers
 							string[] cmd = xml.Value.Split(new char[] { ',', ' ' });
 
 							PointF[] points = new PointF[4];
-							PointF curview = new PointF();
+							PointF currentPoint = new PointF();
 							int pos = 0;
-							int beizderdpos = 0;
+							int bezierIndex = 0;
 
 							bool isRelative = false;
 							do
 							{
 								if (cmd[pos] == "m" || cmd[pos] == "M")
 								{
-									curview.X = float.Parse(cmd[pos + 1], CultureInfo.InvariantCulture);
-									curview.Y = float.Parse(cmd[pos + 2], CultureInfo.InvariantCulture);
+									currentPoint.X = float.Parse(cmd[pos + 1], CultureInfo.InvariantCulture);
+									currentPoint.Y = float.Parse(cmd[pos + 2], CultureInfo.InvariantCulture);
 									pos += 3;
 								}
 								else if (cmd[pos] == "l" || cmd[pos] == "L")
@@ -207,10 +207,10 @@ namespace Neurotec.Samples.Fingers
 									PointF pnt = new PointF(x, y);
 									if (isRelative)
 									{
-										pnt = ToAbsolute(curview, pnt);
+										pnt = ToAbsolute(currentPoint, pnt);
 									}
-									gp.AddLine(curview, pnt);
-									curview = pnt;
+									gp.AddLine(currentPoint, pnt);
+									currentPoint = pnt;
 								}
 								else if (cmd[pos] == "z" || cmd[pos] == "Z")
 								{
@@ -229,23 +229,23 @@ namespace Neurotec.Samples.Fingers
 									PointF pnt = new PointF(x, y);
 									if (isRelative)
 									{
-										pnt = ToAbsolute(curview, pnt);
+										pnt = ToAbsolute(currentPoint, pnt);
 									}
-									switch (beizderdpos)
+									switch (bezierIndex)
 									{
 										case 0:
-											points[0] = curview;
+											points[0] = currentPoint;
 											points[1] = pnt;
-											beizderdpos = 2;
+											bezierIndex = 2;
 											break;
 										case 2:
-											points[beizderdpos] = pnt;
-											beizderdpos++;
+											points[bezierIndex] = pnt;
+											bezierIndex++;
 											break;
 										case 3:
 											points[3] = pnt;
-											curview = pnt;
-											beizderdpos = 0;
+											currentPoint = pnt;
+											bezierIndex = 0;
 											gp.AddBezier(points[0], points[1], points[2], points[3]);
 											break;
 									}
@@ -2418,21 +2418,21 @@ namespace Neurotec.Samples.Fingers
                     }
                 }
                 {
-                    bool isLeft2;
-                    PositionEx position2;
+                    bool missingIsLeft;
+                    PositionEx missingPosition;
                     if (finger.MissingPositions != null)
                     {
                         foreach (NFPosition p in finger.MissingPositions)
                         {
-                            isLeft2 = NBiometricTypes.IsPositionLeft(p);
-                            position2 = HandComponent.ParsePositionEx(p);
-                            if (isLeft2)
+                            missingIsLeft = NBiometricTypes.IsPositionLeft(p);
+                            missingPosition = HandComponent.ParsePositionEx(p);
+                            if (missingIsLeft)
                             {
-                                leftHand.FillPosition(position2, true, AmputatedFingerColor);
+                                leftHand.FillPosition(missingPosition, true, AmputatedFingerColor);
                             }
                             else
                             {
-                                rightHand.FillPosition(position2, true, AmputatedFingerColor);
+                                rightHand.FillPosition(missingPosition, true, AmputatedFingerColor);
                             }
                         }
                     }

@@ -135,21 +135,21 @@ namespace Neurotec.Samples.Fingers
 		{
 			bool amputated = finger.Amputated;
 
-			bool anotherAmputated = true;
+			bool allAmputated = true;
 			foreach (InnerFinger inner in _innerFingers.Values)
 			{
 				if (!inner.Amputated)
 				{
-					anotherAmputated = false;
+					allAmputated = false;
 					break;
 				}
 			}
 
-			if (Amputated && !anotherAmputated)
+			if (Amputated && !allAmputated)
 			{
 				base.Amputated = false;
 			}
-			else if (!Amputated && anotherAmputated)
+			else if (!Amputated && allAmputated)
 			{
 				base.Amputated = true;
 			}
