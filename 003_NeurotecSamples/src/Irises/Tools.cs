@@ -64,7 +64,7 @@ namespace Neurotec.Samples.Irises
 			if (useCompatibilitySettings)
 			{
 				// Matching speed
-				try { parameters.AddParameter(CompatibilityIrisesModality, CompatibilityMatchingSpeed, (uint)(int)settings.MatcherSpeed); }
+				try { parameters.AddParameter(CompatibilityIrisesModality, CompatibilityMatchingSpeed, (uint)settings.MatcherSpeed); }
 				catch { }
 				// Matching threshold
 				try { parameters.AddParameter(CompatibilityIrisesModality, CompatibilityMatchingThreshold, (uint)settings.MatcherThreshold); }
@@ -76,7 +76,7 @@ namespace Neurotec.Samples.Irises
 			else
 			{
 				// Matching speed
-				try { parameters.AddParameter(MatchingStep, IrisesMatchingSpeedParameter, (uint) (int) settings.MatcherSpeed); }
+				try { parameters.AddParameter(MatchingStep, IrisesMatchingSpeedParameter, (uint)settings.MatcherSpeed); }
 				catch { }
 				// Matching threshold
 				try { parameters.AddParameter(MatchingStep, MatchingThresholdParameter, settings.MatcherThreshold); }
