@@ -97,15 +97,15 @@ namespace Neurotec.Samples.Matching
                 parameters.AddParameter(0, 100, matchingThreshold);
                 parameters.AddParameter(0, 200, (uint)fusionType);
 
-                bool usePreV4Template = false;
-                try { usePreV4Template = settings.UsePreV4Parameters; }
+                bool usePreV4Parameters = false;
+                try { usePreV4Parameters = settings.UsePreV4Parameters; }
                 catch { }
                 // Parameters are added only for the modalities that the template actually
                 // contains.
-                if (template.Faces != null) Neurotec.Samples.Faces.Tools.AddRemoteMatcherParametersFromApplicationSettings(parameters, usePreV4Template);
-                if (template.Fingers != null) Neurotec.Samples.Fingers.Tools.AddRemoteMatcherParametersFromApplicationSettings(parameters, usePreV4Template);
-                if (template.Irises != null) Neurotec.Samples.Irises.Tools.AddRemoteMatcherParametersFromApplicationSettings(parameters, usePreV4Template);
-                if (template.Palms != null) Neurotec.Samples.Palms.Tools.AddRemoteMatcherParametersFromApplicationSettings(parameters, usePreV4Template);
+                if (template.Faces != null) Neurotec.Samples.Faces.Tools.AddRemoteMatcherParametersFromApplicationSettings(parameters, usePreV4Parameters);
+                if (template.Fingers != null) Neurotec.Samples.Fingers.Tools.AddRemoteMatcherParametersFromApplicationSettings(parameters, usePreV4Parameters);
+                if (template.Irises != null) Neurotec.Samples.Irises.Tools.AddRemoteMatcherParametersFromApplicationSettings(parameters, usePreV4Parameters);
+                if (template.Palms != null) Neurotec.Samples.Palms.Tools.AddRemoteMatcherParametersFromApplicationSettings(parameters, usePreV4Parameters);
 
                 // If no query can be read from Settings, this built-in query is used instead.
                 try
@@ -136,8 +136,8 @@ namespace Neurotec.Samples.Matching
                 try
                 {
                     // A limit of 0 is passed when limiting is off. For example, with
-                    // UseResultsLimit false the cluster gets 0, and with it true and the default
-                    // value it gets 1000.
+                    // UseResultsLimit false the cluster gets 0, and with it true it gets ResultsLimit
+                    // (1000 only when that setting cannot be read).
                     task = ClusterClient.Instance.StartMatchingTask(template.Save().ToByteArray(), query, clusterMode, parameters, limit ? resLimit : 0);
                     ClusterClient.Instance.IdentificationProgressChanged += IdentificationProgressChanged;
                     int templatesFound = ClusterClient.Instance.WaitMatchingTaskResult(task);
