@@ -11,7 +11,7 @@ namespace Neurotec.Samples.Palms
 {
 	public class ExtractorParametersPanel: System.Windows.Forms.UserControl, SettingsPanelInterface
 	{
-		#region private static readonly Wrapper<NfeReturnedImage>[] extractorReturnedImages = new Wrapper<NfeReturnedImage>[]...
+		#region Returned image options
 
 		private static readonly Wrapper<NfeReturnedImage>[] extractorReturnedImages = new Wrapper<NfeReturnedImage>[]
 			{
@@ -22,7 +22,7 @@ namespace Neurotec.Samples.Palms
 
 		#endregion
 
-		#region private static readonly Wrapper<NFRidgeCountsType>[] extractorRidgeCounts = new Wrapper<NFRidgeCountsType>[]...
+		#region Ridge count options
 
 		private static readonly Wrapper<NFRidgeCountsType>[] extractorRidgeCounts = new Wrapper<NFRidgeCountsType>[]
 			{

@@ -9,7 +9,7 @@ namespace Neurotec.Samples.Palms
 {
 	public class MatcherParametersPanel : UserControl, SettingsPanelInterface
 	{
-		#region private static readonly Wrapper<int>[] matchingThresholds = new Wrapper<int>[]...
+		#region Matching thresholds
 
 		private static readonly Wrapper<int>[] matchingThresholds = new Wrapper<int>[]
 			{
@@ -23,7 +23,7 @@ namespace Neurotec.Samples.Palms
 
 		#endregion
 
-		#region private static readonly Wrapper<NMatchingSpeed>[] matchingSpeeds = new Wrapper<NMatchingSpeed>[] {
+		#region Matching speeds
 
 		private static readonly Wrapper<NMatchingSpeed>[] matchingSpeeds = new Wrapper<NMatchingSpeed>[]
 			{
