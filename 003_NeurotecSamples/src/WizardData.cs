@@ -415,7 +415,7 @@ namespace Neurotec.Samples
 							return "Remote matcher doesn't support verification (1:1).";
 						}
 					case WizardScenario.Identify:
-					case default(WizardScenario):
+					case WizardScenario.Enroll:
 						if (UseLocalDb)
 						{
 							return LocalMatchingResultsToString(LocalMatchingResults);
