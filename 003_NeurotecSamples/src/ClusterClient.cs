@@ -296,15 +296,15 @@ namespace Neurotec.Samples
 				{
 					throw new Exception(String.Format("Error while communicating with server." + System.Environment.NewLine + 	"Result: {0}", statusCode));
 				}
-				int _taskId;
-				statusCode = result.GetTaskID(out _taskId);
+				int taskId;
+				statusCode = result.GetTaskID(out taskId);
 				result.DestroyPacket();
 				if (statusCode == ClusterStatusCode.Ok)
 				{
-					if (_taskId != -1)
+					if (taskId != -1)
 					{
 						MatchingTask task = new MatchingTask();
-						task.taskId = _taskId;
+						task.taskId = taskId;
 						task.state = MatchingTask.TaskState.Running;
 						task.results = null;
 						return task;
@@ -407,19 +407,19 @@ namespace Neurotec.Samples
 
 				// get result
 				ClientPacket resultPacket = ClientPacket.CreateResultRequest(matchingTask.taskId, 1, templatesFound);
-				ClientPacketReceived resultRequestPacket = null;
-				ClusterStatusCode clusterStatusCode = conn.SendReceivePacket(resultPacket, out resultRequestPacket);
+				ClientPacketReceived resultPacketReceived = null;
+				ClusterStatusCode clusterStatusCode = conn.SendReceivePacket(resultPacket, out resultPacketReceived);
 				resultPacket.DestroyPacket();
 				CheckClusterStatusCode(clusterStatusCode);
 				string errorString = "";
-				clusterStatusCode = resultRequestPacket.GetResultsErrorString(out errorString);
+				clusterStatusCode = resultPacketReceived.GetResultsErrorString(out errorString);
 				if ((clusterStatusCode == ClusterStatusCode.Ok) && (errorString != ""))
 				{
-					resultRequestPacket.DestroyPacket();
+					resultPacketReceived.DestroyPacket();
 					throw new Exception(errorString);
 				}
-				clusterStatusCode = resultRequestPacket.GetResults(out matchingTask.results);
-				resultRequestPacket.DestroyPacket();
+				clusterStatusCode = resultPacketReceived.GetResults(out matchingTask.results);
+				resultPacketReceived.DestroyPacket();
 				CheckClusterStatusCode(clusterStatusCode);
 				ClientPacket deleteRequest = ClientPacket.CreateResultDelete(matchingTask.taskId);
 				conn.SendPacket(deleteRequest);
@@ -594,13 +594,13 @@ namespace Neurotec.Samples
 				ClusterInsertDeleteResult taskResult = ClusterInsertDeleteResult.Working;
 				do
 				{
-					AdminPacket packet2 = null;
-					AdminPacketReceived result2 = null;
+					AdminPacket statusPacket = null;
+					AdminPacketReceived statusResult = null;
 					try
 					{
-						packet2 = AdminPacket.CreatePacket_InsertRequest(taskId);
-						result2 = SendReceivePacket(_serverConnection, packet2);
-						statusCode = result2.GetInsertTaskResult(out taskResult);
+						statusPacket = AdminPacket.CreatePacket_InsertRequest(taskId);
+						statusResult = SendReceivePacket(_serverConnection, statusPacket);
+						statusCode = statusResult.GetInsertTaskResult(out taskResult);
 						CheckClusterStatusCode(statusCode);
 						switch (taskResult)
 						{
@@ -612,7 +612,7 @@ namespace Neurotec.Samples
 							case ClusterInsertDeleteResult.Success:
 								break;
 							case ClusterInsertDeleteResult.Error:
-								result2.GetInsertTaskError(0, out errorString);
+								statusResult.GetInsertTaskError(0, out errorString);
 								if (errorString == "") errorString = "N / A";
 								throw new SampleException(String.Format("Failed to complete insert task. Reason: {0}", errorString));
 							case ClusterInsertDeleteResult.PartialSuccess:
@@ -620,11 +620,11 @@ namespace Neurotec.Samples
 								partialSuccessBuilder.AppendLine("Failed to insert some of the templates:");
 								for (int i = 0; i < ids.Length; i++)
 								{
-									statusCode = result2.GetInsertTaskStatus(i, out status);
+									statusCode = statusResult.GetInsertTaskStatus(i, out status);
 									CheckClusterStatusCode(statusCode);
 									if (status != ClusterInsertDeleteStatus.Success)
 									{
-										statusCode = result2.GetInsertTaskError(i, out statusError);
+										statusCode = statusResult.GetInsertTaskError(i, out statusError);
 										CheckClusterStatusCode(statusCode);
 										if (String.IsNullOrEmpty(statusError))
 										{
@@ -640,15 +640,15 @@ namespace Neurotec.Samples
 					}
 					finally
 					{
-						if (result2 != null)
+						if (statusResult != null)
 						{
-							result2.DestroyPacket();
-							result2 = null;
+							statusResult.DestroyPacket();
+							statusResult = null;
 						}
-						if (packet2 != null)
+						if (statusPacket != null)
 						{
-							packet2.DestroyPacket();
-							packet2 = null;
+							statusPacket.DestroyPacket();
+							statusPacket = null;
 						}
 					}
 				} while (taskResult == ClusterInsertDeleteResult.Working);
@@ -682,13 +682,13 @@ namespace Neurotec.Samples
 				ClusterInsertDeleteResult taskResult = ClusterInsertDeleteResult.Error;
 				do
 				{
-					AdminPacket packet2 = null;
-					AdminPacketReceived result2 = null;
+					AdminPacket statusPacket = null;
+					AdminPacketReceived statusResult = null;
 					try
 					{
-						packet2 = AdminPacket.CreatePacket_DeleteRequest(taskId);
-						result2 = SendReceivePacket(_serverConnection, packet2);
-						statusCode = result2.GetDeleteTaskResult(out taskResult);
+						statusPacket = AdminPacket.CreatePacket_DeleteRequest(taskId);
+						statusResult = SendReceivePacket(_serverConnection, statusPacket);
+						statusCode = statusResult.GetDeleteTaskResult(out taskResult);
 						CheckClusterStatusCode(statusCode);
 						switch (taskResult)
 						{
@@ -703,12 +703,12 @@ namespace Neurotec.Samples
 								ClusterInsertDeleteStatus status;
 								for (int i = 0; i < ids.Length; i++)
 								{
-									statusCode = result2.GetDeleteTaskStatus(i, out status);
+									statusCode = statusResult.GetDeleteTaskStatus(i, out status);
 									CheckClusterStatusCode(statusCode);
 									if (status != ClusterInsertDeleteStatus.Success)
 									{
 										string statusError;
-										statusCode = result2.GetDeleteTaskError(i, out statusError);
+										statusCode = statusResult.GetDeleteTaskError(i, out statusError);
 										CheckClusterStatusCode(statusCode);
 										if (statusError == null || statusError.Length == 0)
 										{
@@ -724,15 +724,15 @@ namespace Neurotec.Samples
 					}
 					finally
 					{
-						if (result2 != null)
+						if (statusResult != null)
 						{
-							result2.DestroyPacket();
-							result2 = null;
+							statusResult.DestroyPacket();
+							statusResult = null;
 						}
-						if (packet2 != null)
+						if (statusPacket != null)
 						{
-							packet2.DestroyPacket();
-							packet2 = null;
+							statusPacket.DestroyPacket();
+							statusPacket = null;
 						}
 					}
 				} while (taskResult == ClusterInsertDeleteResult.Working);
