@@ -64,10 +64,10 @@ namespace Neurotec.Samples
 					cmd.CommandText = string.Format("INSERT INTO {0} ({1}, {2}, {3}{4}) VALUES (@dbid, @template, {5}{6})",
 						Table, IdColumnName, TemplateColumnName, HashColumnName, additionalColumns, new Random().Next(65535), additionalValues);
 
-					SqlParameter tempObj = cmd.Parameters.Add("@dbid", SqlDbType.VarChar);
-					tempObj.Value = templateId;
-					tempObj = cmd.Parameters.Add("@template", SqlDbType.VarBinary);
-					tempObj.Value = packetTemplate;
+					SqlParameter parameter = cmd.Parameters.Add("@dbid", SqlDbType.VarChar);
+					parameter.Value = templateId;
+					parameter = cmd.Parameters.Add("@template", SqlDbType.VarBinary);
+					parameter.Value = packetTemplate;
 					i = 0;
 					foreach (KeyValuePair<string, string> column in additionalFields)
 					{
@@ -128,8 +128,8 @@ namespace Neurotec.Samples
 				try
 				{
 					cmd.CommandText = string.Format("DELETE FROM {0} WHERE {1} = @dbid", Table, IdColumnName);
-					SqlParameter tempObj = cmd.Parameters.Add("dbid", SqlDbType.VarChar);
-					tempObj.Value = templateId;
+					SqlParameter parameter = cmd.Parameters.Add("dbid", SqlDbType.VarChar);
+					parameter.Value = templateId;
 					cmd.ExecuteNonQuery();
 				}
 				catch (Exception e)
@@ -174,7 +174,7 @@ namespace Neurotec.Samples
 				{
 					command = new SqlCommand("select name from sys.columns where object_id = (SELECT object_id FROM sys.tables where name = @table)", connection);
 				}
-				command.Parameters.AddWithValue("@table", (object)table ?? string.Empty);
+				command.Parameters.AddWithValue("@table", table ?? string.Empty);
 
 				reader = command.ExecuteReader();
 

@@ -64,10 +64,10 @@ namespace Neurotec.Samples
 					cmd.CommandText = string.Format("INSERT INTO {0} ({1}, {2}, {3}{4}) VALUES (?dbid, ?template, {5}{6})",
 						Table, IdColumnName, TemplateColumnName, HashColumnName, additionalColumns, new Random().Next(65535), additionalValues);
 
-					MySqlParameter tempObj = cmd.Parameters.Add("?dbid", MySqlDbType.String);
-					tempObj.Value = templateId;
-					tempObj = cmd.Parameters.Add("?template", MySqlDbType.LongBlob);
-					tempObj.Value = packetTemplate;
+					MySqlParameter parameter = cmd.Parameters.Add("?dbid", MySqlDbType.String);
+					parameter.Value = templateId;
+					parameter = cmd.Parameters.Add("?template", MySqlDbType.LongBlob);
+					parameter.Value = packetTemplate;
 					i = 0;
 					foreach (KeyValuePair<string, string> column in additionalFields)
 					{
@@ -129,8 +129,8 @@ namespace Neurotec.Samples
 				try
 				{
 					cmd.CommandText = string.Format("DELETE FROM {0} WHERE {1} = ?dbid", Table, IdColumnName);
-					MySqlParameter tempObj = cmd.Parameters.Add("?dbid", MySqlDbType.String);
-					tempObj.Value = templateId;
+					MySqlParameter parameter = cmd.Parameters.Add("?dbid", MySqlDbType.String);
+					parameter.Value = templateId;
 					cmd.ExecuteNonQuery();
 				}
 				catch (Exception e)

@@ -81,15 +81,15 @@ namespace Neurotec.Samples
 					cmd.CommandText = string.Format("INSERT INTO {0} (\"{1}\", \"{2}\", \"{3}\"{4}) VALUES (:dbid, :template, {5}{6})",
 						Table, IdColumnName, TemplateColumnName, HashColumnName, additionalColumns, new Random().Next(65535), additionalValues);
 
-					OracleParameter tempObj = cmd.Parameters.Add("dbid", Oracle.OracleType.VarChar);
-					tempObj.Value = templateId;
-					tempObj = cmd.Parameters.Add("template", Oracle.OracleType.Blob);
-					tempObj.Value = packetTemplate;
+					OracleParameter parameter = cmd.Parameters.Add("dbid", Oracle.OracleType.VarChar);
+					parameter.Value = templateId;
+					parameter = cmd.Parameters.Add("template", Oracle.OracleType.Blob);
+					parameter.Value = packetTemplate;
 					i = 0;
 					foreach (KeyValuePair<string, string> column in additionalFields)
 					{
-						Oracle.OracleParameter parameter = new Oracle.OracleParameter(string.Format("additional{0}", i), column.Value);
-						cmd.Parameters.Add(parameter);
+						Oracle.OracleParameter additionalParameter = new Oracle.OracleParameter(string.Format("additional{0}", i), column.Value);
+						cmd.Parameters.Add(additionalParameter);
 						++i;
 					}
 
@@ -147,8 +147,8 @@ namespace Neurotec.Samples
 				try
 				{
 					cmd.CommandText = string.Format("DELETE FROM {0} WHERE \"{1}\" = :dbid", Table, IdColumnName);
-					OracleParameter tempObj = cmd.Parameters.Add("dbid", Oracle.OracleType.VarChar);
-					tempObj.Value = templateId;
+					OracleParameter parameter = cmd.Parameters.Add("dbid", Oracle.OracleType.VarChar);
+					parameter.Value = templateId;
 					cmd.ExecuteNonQuery();
 				}
 				catch (Exception e)
@@ -184,7 +184,7 @@ namespace Neurotec.Samples
 				connection.Open();
 				string query = "SELECT column_name FROM user_tab_columns WHERE table_name=:tableName";
 				command = new OracleCommand(query, connection);
-				command.Parameters.AddWithValue("tableName", (object)table ?? string.Empty);
+				command.Parameters.AddWithValue("tableName", table ?? string.Empty);
 				reader = command.ExecuteReader();
 				List<string> tables = new List<string>();
 				while (reader.Read())
