@@ -1,5 +1,3 @@
-using System.Windows.Forms;
-
 namespace Neurotec.Samples
 {
 	public enum ServerType

@@ -1,11 +1,4 @@
 using System;
-using System.Drawing.Drawing2D;
-using System.Windows.Forms;
-using System.Resources;
-using Neurotec.Media;
-using Neurotec.Biometrics.Gui;
-using Neurotec.Gui;
-using Neurotec.Biometrics.Standards;
 
 
 namespace Neurotec.Samples.Fingers
